@@ -1,0 +1,3 @@
+public class DALTELIX_MD5
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class RepositionBasketTargetAccordingToBasketSize : MonoBehaviour {
+	void Update() {
+		SetBasketSize temp = GameObject.Find("Basket").GetComponentInChildren<SetBasketSize>();
+		if (temp) {
+			// Scales z every call until the basket size component is found, then stops by removing
+			// itself.
+			transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z*temp.GetBasketSizeCoef());
+			Destroy (this);
+		}
+	}
+}

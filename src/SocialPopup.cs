@@ -1,0 +1,10 @@
+using UnityEngine;
+using Prime31;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class SocialPopup : MonoBehaviour
+{
+
+}
