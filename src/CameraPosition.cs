@@ -62,7 +62,7 @@ public class CameraPosition : MonoBehaviour
 		
 		// While a cruise is active or before the first shot, Update leaves the position alone but
 		// still aims at the target.
-		if( !cruise && ShooterManager.manager.step != ShooterManager.STEP.waitingFirstShot)
+		if( !cruise && ShooterManager.manager.step != ShooterManager.STEP.none)
 			transform.position = PositionCamera(distanceBehindShooter,distanceAboveGround);
 		
 

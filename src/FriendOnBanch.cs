@@ -53,7 +53,7 @@ public class FriendOnBanch : MonoBehaviour {
 		colliderTrunk.enabled = false;
 		animationFriend.CrossFade(animRun, 1.0f);
 		if(SoundsManager.manager) {
-			SoundsManager.manager.PlaySound("SHOOOTER_RUN");
+			SoundsManager.manager.PlaySound("SHOOTER_RUN");
 		}
 
 		float step = startStep;

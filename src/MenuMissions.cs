@@ -28,4 +28,11 @@ public class MenuMissions : MonoBehaviour
 		// Started by name, so an AnimateOut coroutine has to exist on this object.
 		StartCoroutine("AnimateOut");
 	}
+
+	// The missions panel slides out as the main panel is brought back in.
+	private System.Collections.IEnumerator AnimateOut()
+	{
+		Menu.manager.panelManager.BringIn("MainPanel", UIPanelManager.MENU_DIRECTION.RIGHT);
+		yield break;
+	}
 }

@@ -100,7 +100,7 @@ public class SetupEnvironmentPanel : MonoBehaviour {
 		}
 		LevelManager.manager.currLevelIndex = LevelManager.manager.startLevelIndex;
 
-		FlurryCustomManager.manager.LogPlayEvent((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty + 1) + "", CharacterManager.manager.curShooter.ToString(), LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, SoundsManager.manager.isSoundON);
+		FlurryCustomManager.manager.LogPlayEvent((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty) + "", CharacterManager.manager.curShooter.ToString(), LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, SoundsManager.manager.isSoundON);
 		
 		Application.LoadLevel(Application.loadedLevel + 1);
 	}

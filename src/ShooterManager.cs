@@ -156,7 +156,7 @@ public class ShooterManager : MonoBehaviour
 		projectorGO = Instantiate(projectorPrefab) as GameObject;
 		projectorGO.transform.parent = transform;
 		KeepAboveObject keepAboveObject = projectorGO.GetComponent<KeepAboveObject>();
-		keepAboveObject.target = shooter.transform.FindChildRecursive(targetTransformProjector);
+		keepAboveObject.target = Tools.FindChildRecursive(shooter.transform, targetTransformProjector);
 		keepAboveObject.posOffset = new Vector3(0,0.5f,0);
 		Projector projector = projectorGO.GetComponent<Projector>();
 		projector.fieldOfView = 50;
@@ -565,9 +565,9 @@ public class ShooterManager : MonoBehaviour
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GAMEPLAY_100_BASKETS_SUCCESS", 1);
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GAMEPLAY_1000_BASKETS_SUCCESS", 1); 
 
-		// Difficulty plus 1 is cast to the enum for the log name. The level index wraps with
+		// The difficulty is cast to the enum for the log name. The level index wraps with
 		// modulo over the level list.
-		FlurryCustomManager.manager.LogBasketScored(((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty+1)).ToString(), indexShoot+1, LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, GameManager.manager.combo, GameManager.manager.nBallsLeft, GameManager.manager.score);
+		FlurryCustomManager.manager.LogBasketScored(((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty)).ToString(), indexShoot+1, LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, GameManager.manager.combo, GameManager.manager.nBallsLeft, GameManager.manager.score);
 	}
 	
 	void PlayEscapeAnimAndMakeBallUseGravity()
@@ -948,7 +948,7 @@ public class ShooterManager : MonoBehaviour
 		shooter.animation.CrossFade(clipShootName, 0.2f);
 		GameManager.manager.SendMessage("ThrowingBall");
 
-		FlurryCustomManager.manager.LogBallShot(((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty+1)).ToString(), indexShoot+1, LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, GameManager.manager.nBallsLeft, GameManager.manager.score);
+		FlurryCustomManager.manager.LogBallShot(((PlayersManager.GAMEDIFFICULTY)(PlayersManager.manager.currentDifficulty)).ToString(), indexShoot+1, LevelManager.manager.levels[LevelManager.manager.currLevelIndex%LevelManager.manager.levels.Count].name, GameManager.manager.nBallsLeft, GameManager.manager.score);
 		GameManager.manager.nShots++;
 	}
 	
@@ -1136,7 +1136,7 @@ public class ShooterManager : MonoBehaviour
 				{
 					if(Input.touchCount == 1)
 					{
-						if((Camera.main.WorldToScreenPoint(ball.position) - Input.touches[0].position).magnitude < 50)
+						if(((Vector2)Camera.main.WorldToScreenPoint(ball.position) - Input.touches[0].position).magnitude < 50)
 						{
 							fingerId = Input.touches[0].fingerId;
 							fingerPosInit = Input.touches[0].position;

@@ -115,6 +115,9 @@ public class SocialNetManager : MonoBehaviour {
 	    activateFacebook = false;
 		activateTwitter = false;
 		facebookUsername = string.Empty;
+		GameObject thisRequest = Instantiate(activateSocialNetRequest) as GameObject;
+		thisRequest.transform.parent = this.transform;
+		thisRequest.GetComponent<ActivateSocialNetRequest>().url = urlSocialNetAccessRequest + stringParametersAccessRequest;
     }
 	
 	public string getMd5Hash(string key, string input)

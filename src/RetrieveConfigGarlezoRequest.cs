@@ -1,0 +1,36 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class RetrieveConfigGarlezoRequest : MonoBehaviour
+{
+	[HideInInspector]
+	public string url;
+	public bool debugMode = false;
+	public TextAsset xmlDebug;
+
+	IEnumerator RetrieveConfigGarlezo()
+	{
+		if (debugMode)
+		{
+			SendMessageUpwards("UpdateConfigGarlezo", xmlDebug.text, SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			Debug.Log("RetrieveConfigGarlezoRequest: " + url);
+			
+			WWW wwwMain = new WWW(url);
+			yield return wwwMain;
+			if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
+			{
+				SendMessageUpwards("UpdateConfigGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		Destroy(gameObject);
+	}
+	
+	void Start()
+	{
+		StartCoroutine(RetrieveConfigGarlezo());
+	}
+}
