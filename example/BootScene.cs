@@ -72,7 +72,7 @@ public static partial class GameWorld
 			s.purchasePopupGOPrefab = PurchasePopup();
 		});
 		Kit.Make<GameParameters>("GameParameters", g => {
-			g.defaultBallsInStock = 10; g.hmacMd5Key = "parameters-key";
+			g.defaultBallsInStock = 3; g.hmacMd5Key = "parameters-key";
 			g.urlGameParametersRequest = server + "/parameters";
 			g.formatStringGameParametersRequest = header + "&u={7}&h={8}";
 		});
@@ -146,13 +146,26 @@ public static partial class GameWorld
 			g.lateScoresManager = Kit.Add<ManageLateScores>(Kit.Template("ManageLateScores")).gameObject;
 			g.temporaryMessage = TemporaryMessageTemplate();
 			g.garlezoGameOverPopup = GameOverPopup();
+			g.garlezoMenuPopup = MenuPopup<GarlezoMenuPopup>("GarlezoMenuPopup", "MenuButtonHasBeenHit", (p, l, b) => { p.labelSpriteText = l; p.textButtonGarlezo = b; });
+			g.garlezoPlayPopup = MenuPopup<GarlezoPlayPopup>("GarlezoPlayPopup", "SkipButtonHasBeenHit", (p, l, b) => { p.labelSpriteText = l; p.textButtonGarlezo = b; });
 		});
 	}
 
 	static GameObject TemporaryMessageTemplate()
 	{
 		GameObject t = Kit.Template("TemporaryMessage");
+		Kit.Add<SpriteText>(t);
 		Kit.Add<TemporaryMessage>(t);
+		return t;
+	}
+
+	// The service's menu and play popups: a text, a button to the service's page and one to close.
+	static GameObject MenuPopup<T>(string name, string close, System.Action<T, SpriteText, SpriteText> set) where T : MonoBehaviour
+	{
+		GameObject t = Kit.Template(name);
+		T p = Kit.Add<T>(t);
+		set(p, Kit.Text(name + "Text", t.transform), Kit.Text(name + "ButtonText", Kit.Button(name + "Garlezo", t.transform, p, "GarlezoButtonHasBeenHit").transform));
+		Kit.Button(name + "Close", t.transform, p, close);
 		return t;
 	}
 
@@ -231,11 +244,15 @@ public static partial class GameWorld
 			c.guiStyleText = new GUIStyle(); c.guiStyleEmpty = new GUIStyle(); c.guiStyleScrollView = new GUIStyle();
 			c.guiStyleScrollbar = new GUIStyle(); c.guiStyleScrollbarBckg = new GUIStyle();
 		});
-		Kit.Make<CatalogManager>("CatalogManager", c => {
+		CatalogManager catalog = Kit.Make<CatalogManager>("CatalogManager", c => {
 			c.goRetrieveCatalog = retrieve; c.goFetchPicture = fetch; c.catalogPopup = popup;
 			c.urlCatalog = server + "/catalog";
 			c.formatStringParametersCatalog = header;
 		});
+		// Shown in the menu once the online service is on: it opens the catalog, whose logo opens the service's popup.
+		GameObject button = Kit.Template("GarlezoMenuButton");
+		Kit.Add<UIButton>(button, b => { b.scriptWithMethodToInvoke = catalog; b.methodToInvoke = "OpenCatalogPopup"; });
+		GarlezoManager.manager.garlezoMenuButtonPrefab = button;
 	}
 
 	static void BuildSocial()
@@ -248,7 +265,22 @@ public static partial class GameWorld
 			s.activateSocialNetRequest = request;
 			s.hmacMd5Key = "social-key";
 			s.temporaryMessage = TemporaryMessageTemplate();
+			s.facebookMenuButtonPrefab = Kit.Add<UIButton>(Kit.Template("FacebookMenuButton")).gameObject;
+			s.facebookPopupPrefab = FacebookPopupTemplate();
 		});
+	}
+
+	// The share popup: it waits for a sign-in that never comes here (no sign-in service).
+	static GameObject FacebookPopupTemplate()
+	{
+		GameObject t = Kit.Template("FacebookPopup");
+		FacebookPopup p = Kit.Add<FacebookPopup>(t);
+		p.sprTxtScoreMsg = Kit.Text("FacebookScoreMessage", t.transform);
+		p.textField = Kit.Make<UITextField>("FacebookText", null, t.transform);
+		p.messagePrefab = Kit.Add<SpriteText>(Kit.Template("FacebookMessage")).gameObject;
+		p.sendButtonGO = Kit.Button("FacebookSend", t.transform, p, "SendButtonHasBeenHit").gameObject;
+		Kit.Button("FacebookCancel", t.transform, p, "CancelButtonHasBeenHit");
+		return t;
 	}
 
 	static void BuildAds()

@@ -39,6 +39,8 @@ public static partial class GameWorld
 		Kit.Button("Scores", main_, menu, "ScoresButtonHasBeenHit");
 		Kit.Button("Missions", main_, menu, "MissionsButtonHasBeenHit");
 		Kit.Button("MoreGames", main_, menu, "MoreGamesButtonHasBeenHit");
+		Kit.Make<UIBtnChangePanel>("MoreGamesList", b => { b.changeTo = "MoreGamesPanel"; b.scriptWithMethodToInvoke = menu; b.methodToInvoke = "InitMoreGamesList"; }, main_);
+		Kit.Button("Catalog", main_, CatalogManager.manager, "OpenCatalogPopup");
 		Kit.Button("Options", main_, menu, "OptionsButtonHasBeenHit");
 		Kit.Button("NextShooter", main_, menu, "NextShooterHasBeenHit");
 		menu.missionsNewLabelGO = Kit.Text("MissionsNew", main_, "NEW").gameObject;
@@ -54,11 +56,12 @@ public static partial class GameWorld
 		menu.listPlayers = Kit.Make<UIScrollList>("PlayersList", null, players);
 		menu.playersListItemPrefab = ListItem("PlayerItem");
 		Kit.Button("NewPlayer", players, menu, "CreateNewPlayer");
-		Kit.Button("PlayersBack", players, menu, "MenuHasBeenClickedFromPlayers");
+		Back("PlayersBack", players, menu, "MenuHasBeenClickedFromPlayers");
 
 		menu.listScores = Kit.Make<UIScrollList>("ScoresList", null, scores);
 		menu.scoresListItemPrefab = ListItem("ScoreItem");
-		Kit.Button("ScoresBack", scores, menu, "MenuHasBeenClickedFromScores");
+		Back("ScoresBack", scores, menu, "MenuHasBeenClickedFromScores");
+		Back("MoreGamesBack", moreGames, null, null);
 
 		menu.listMoreGames = Kit.Make<UIScrollList>("MoreGamesList", null, moreGames);
 		GameObject gameItem = ListItem("MoreGamesItem");
@@ -101,6 +104,12 @@ public static partial class GameWorld
 		return Kit.Make<UIPanel>(name, null, manager.transform).transform;
 	}
 
+	// A back button: brings the main panel in, then calls its method.
+	static UIBtnChangePanel Back(string name, Transform panel, MonoBehaviour target, string method)
+	{
+		return Kit.Make<UIBtnChangePanel>(name, b => { b.changeTo = "MainPanel"; b.scriptWithMethodToInvoke = target; b.methodToInvoke = method; }, panel);
+	}
+
 	static UIRadioBtn Radio(string name, Transform parent, MonoBehaviour target, string method)
 	{
 		return Kit.Make<UIRadioBtn>(name, b => { b.scriptWithMethodToInvoke = target; b.methodToInvoke = method; }, parent);
@@ -132,7 +141,7 @@ public static partial class GameWorld
 				s.vignettes.Add(new SetupEnvironmentPanel.VIGNETTE { labelLANGName = "LEVEL_NAME_" + name, picture = Kit.Picture() });
 			s.windCheckBox = Kit.Make<UIStateToggleBtn>("Wind", b => { b.scriptWithMethodToInvoke = s; b.methodToInvoke = "WindCheckButtonHasBeenHit"; }, panel);
 			s.windForceSlider = Kit.Make<UISlider>("WindForce", b => { b.scriptWithMethodToInvoke = s; b.methodToInvoke = "WindForceHasBeenChanged"; }, panel);
-			s.backButton = Kit.Button("EnvironmentBack", panel, s, "MenuButtonHasBeenHit").gameObject;
+			s.backButton = Back("EnvironmentBack", panel, s, "MenuButtonHasBeenHit").gameObject;
 			s.beGoodOrInAppButton = Kit.GO("BeGoodOrInApp", panel);
 			s.unlockAllButton = Kit.Button("UnlockAll", panel, s, "UnlockButtonHasBeenHit").gameObject;
 			s.restoreTransactionsButton = Kit.Button("RestoreTransactions", panel, s, "RestoreTransactionsButtonHasBeenHit").gameObject;

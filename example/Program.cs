@@ -156,6 +156,8 @@ public static class Program
 			.Select(b => string.IsNullOrEmpty(b.Text) || b is UITextField ? b.name : b.name + "[" + b.Text.Replace("\n", " / ") + "]").OrderBy(n => n));
 		if (controls.Length > 0)
 			s.AppendLine("  controls: " + controls);
+		if (GUI.buttons.Count > 0)
+			s.AppendLine("  on-screen buttons: " + string.Join(" | ", GUI.buttons.Select(b => System.Text.RegularExpressions.Regex.Replace(b.Trim(), @"\s*\n\s*", " / ")).Where(b => b.Length > 0)));
 		return s.ToString();
 	}
 }

@@ -7,57 +7,87 @@ using System.IO;
 using System.Net;
 using System.Text;
 
-static class Program
+public static class GameServer
 {
 	static void Main(string[] args)
 	{
 		string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		if (string.IsNullOrEmpty(port))
 			port = "8642";
-		string replies = Path.Combine(AppContext.BaseDirectory, "replies");
+		HttpListener listener = Start(port);
+		Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/ answering from " + Replies);
+		while (listener.IsListening)
+			Answer(listener.GetContext(), port);
+	}
 
+	static string Replies
+	{
+		get { return Path.Combine(AppContext.BaseDirectory, "replies"); }
+	}
+
+	public static HttpListener Start(string port)
+	{
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
-		Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/ answering from " + replies);
+		return listener;
+	}
 
-		while (true)
-		{
-			HttpListenerContext context = listener.GetContext();
-			HttpListenerRequest request = context.Request;
-			HttpListenerResponse response = context.Response;
+	// Answers on a background thread until the listener is stopped (for a test in the same process).
+	public static HttpListener StartInBackground(string port)
+	{
+		HttpListener listener = Start(port);
+		new System.Threading.Thread(() => {
 			try
 			{
-				string name = request.Url.AbsolutePath.Trim('/').Replace('/', '_');
-				string file = FindReply(replies, name);
-				Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + request.HttpMethod + " " + request.Url.PathAndQuery + " -> " + (file != null ? Path.GetFileName(file) : "404"));
-				if (file == null)
+				while (listener.IsListening)
+					Answer(listener.GetContext(), port);
+			}
+			catch (HttpListenerException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+		}) { IsBackground = true }.Start();
+		return listener;
+	}
+
+	static void Answer(HttpListenerContext context, string port)
+	{
+		HttpListenerRequest request = context.Request;
+		HttpListenerResponse response = context.Response;
+		try
+		{
+			string name = request.Url.AbsolutePath.Trim('/').Replace('/', '_');
+			string file = FindReply(Replies, name);
+			Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + request.HttpMethod + " " + request.Url.PathAndQuery + " -> " + (file != null ? Path.GetFileName(file) : "404"));
+			if (file == null)
+			{
+				response.StatusCode = 404;
+			}
+			else
+			{
+				byte[] body = File.ReadAllBytes(file);
+				string extension = Path.GetExtension(file).ToLowerInvariant();
+				if (extension == ".png")
 				{
-					response.StatusCode = 404;
+					response.ContentType = "image/png";
 				}
 				else
 				{
-					byte[] body = File.ReadAllBytes(file);
-					string extension = Path.GetExtension(file).ToLowerInvariant();
-					if (extension == ".png")
-					{
-						response.ContentType = "image/png";
-					}
-					else
-					{
-						string host = request.Headers["Host"] ?? ("127.0.0.1:" + port);
-						body = new UTF8Encoding(false).GetBytes(File.ReadAllText(file).Replace("{BASE}", "http://" + host));
-						response.ContentType = (extension == ".xml" ? "text/xml" : "text/plain") + "; charset=utf-8";
-					}
-					response.ContentLength64 = body.Length;
-					response.OutputStream.Write(body, 0, body.Length);
+					string host = request.Headers["Host"] ?? ("127.0.0.1:" + port);
+					body = new UTF8Encoding(false).GetBytes(File.ReadAllText(file).Replace("{BASE}", "http://" + host));
+					response.ContentType = (extension == ".xml" ? "text/xml" : "text/plain") + "; charset=utf-8";
 				}
-				response.Close();
+				response.ContentLength64 = body.Length;
+				response.OutputStream.Write(body, 0, body.Length);
 			}
-			catch (Exception e)
-			{
-				Console.WriteLine("  reply failed: " + e.Message);
-			}
+			response.Close();
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("  reply failed: " + e.Message);
 		}
 	}
 
