@@ -162,12 +162,6 @@ public static partial class GameWorld
 			s.maxTimeDisplayGodFinger = 10;
 		});
 
-		GameObject defenders = Kit.GO("DefendersManager");
-		Kit.Add<DefendersManager>(defenders, d => {
-			d.leftDefender = Defender("LeftDefender", defenders.transform, global::Defender.LEFTRIGHT.left);
-			d.rightDefender = Defender("RightDefender", defenders.transform, global::Defender.LEFTRIGHT.right);
-		});
-
 		Kit.Make<GameManager>("GameManager", g => {
 			g.nBallsInitial = 3; g.nBallsMax = 10; g.nCombosForAdditionalBall = 3;
 			g.scoreSpriteText = Kit.Text("ScoreText", hud.transform, "0");
@@ -188,6 +182,16 @@ public static partial class GameWorld
 		GameObject hoop = Kit.GO(name, basket, new Vector3(0, y, 0));
 		Kit.Box(hoop, new Vector3(0.4f, 0.1f, 0.4f), true);
 		Kit.Add<SendCollisionTo>(hoop, s => { s.target = target; s.type = type; });
+	}
+
+	// The defenders of a level (in the levels without a timeout gag of their own, whose thief would come first).
+	static void Defenders(Transform level)
+	{
+		GameObject defenders = Kit.GO("DefendersManager", level);
+		Kit.Add<DefendersManager>(defenders, d => {
+			d.leftDefender = Defender("LeftDefender", defenders.transform, global::Defender.LEFTRIGHT.left);
+			d.rightDefender = Defender("RightDefender", defenders.transform, global::Defender.LEFTRIGHT.right);
+		});
 	}
 
 	static Defender Defender(string name, Transform parent, Defender.LEFTRIGHT side)

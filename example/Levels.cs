@@ -1,7 +1,7 @@
 // The level prefabs (Resources "Levels/<name>"): ground and the props of each level, with their inspector values.
 // The level root sits at the origin, so local positions are the world positions the props and paths expect
 // (basket at (0, 3.05, 0), shooter on -z). One timeout gag per level: kite (beach), dog (street), bird (garage),
-// moon panel (moon).
+// moon panel (moon); the defenders' thief in the others (it comes after the dog and the bird).
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -25,17 +25,20 @@ public static partial class GameWorld
 			PoliceCarAndFriend(t);
 			SchoolBus(t);
 			Dog(t);
+			Defenders(t);
 			break;
 		case "GYMNASE":
 			PomPomGirl(t);
 			Crowd(t);
 			Coach(t);
+			Defenders(t);
 			break;
 		case "GARAGE":
 			PickUp(t);
 			Bmx(t);
 			Kit.Box(Prop("Roof", t, new Vector3(0, 5, 14)), new Vector3(10, 0.3f, 6), false).gameObject.AddComponent<HouseRoof>();
 			Bird(t);
+			Defenders(t);
 			break;
 		case "MOON":
 			Pingouin(t);
@@ -172,7 +175,7 @@ public static partial class GameWorld
 	static void Dog(Transform level)
 	{
 		GameObject dog = Kit.GO("Dog", level, new Vector3(8, 0, 4));
-		Anim(dog, "chien_run_cycle:0.6:loop", "chien_attack:1.2");
+		Anim(dog, "chien_run_cycle:0.5:loop", "chien_attack:1.2");
 		Sound(dog, "DOG_BARK");
 		Kit.Add<Dog>(dog, d => {
 			d.tweenPath = TweenPath("DogPath", level, new Vector3(8, 0, 4), new Vector3(5, 0, 0), new Vector3(2, 0, -3));
@@ -271,6 +274,7 @@ public static partial class GameWorld
 			p.bolt = Kit.Add<LightningBolt>(Kit.GO("Bolt", ping.transform, new Vector3(0.3f, 0.8f, 0.3f)));
 			p.particles = p.bolt.gameObject.AddComponent<ParticleRenderer>();
 			p.phylactere = Bubble(ping.transform);
+			// negative: the walk passes between the shooter and the basket
 			p.distanceFromShooter = -2; p.speed = 0.15f; p.ballSpeed = 1; p.timeFirstAnim = 3; p.timeBetweenAnims = 5;
 		});
 	}

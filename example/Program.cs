@@ -13,6 +13,11 @@ public static partial class GameWorld
 		server = serverBase;
 		dir = System.IO.Path.GetFullPath(dir);
 		Directory.CreateDirectory(System.IO.Path.Combine(dir, "data"));
+		// A world that ran before is closed first, so its scripts let go of the plugins' events (OnDestroy).
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			if (go.transform.parent == null)
+				UnityEngine.Object.Destroy(go);
+		Host.Frame();
 		Host.Reset(System.IO.Path.Combine(dir, "playerprefs.txt"), System.IO.Path.Combine(dir, "data"));
 		Screen.SetResolution(480, 800);
 		ShooterManager.eventsHaveBeenSetup = false;

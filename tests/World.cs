@@ -10,7 +10,6 @@ using Xunit;
 public static class World
 {
 	public const string Offline = "http://127.0.0.1:1";
-	static int port = 18642;
 
 	// Boots the game as the start does; with no server given, every request fails (no network).
 	public static string Start(string server = Offline)
@@ -23,7 +22,10 @@ public static class World
 	// The game's servers stand-in on a free local port; stop it with listener.Stop().
 	public static HttpListener Server(out string url)
 	{
-		port++;
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
 		url = "http://127.0.0.1:" + port;
 		return GameServer.StartInBackground(port.ToString());
 	}

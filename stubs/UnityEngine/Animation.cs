@@ -160,7 +160,9 @@ namespace UnityEngine
 				// cycle by cycle; an event at the clip's very end fires before the next cycle starts
 				while (from < to)
 				{
-					float start = (float)Math.Floor(from / length) * length, end = Math.Min(to, start + length);
+					float start = (float)Math.Floor(from / length) * length;
+					if (start + length <= from) start += length; // float rounding can leave from at the cycle's end
+					float end = Math.Min(to, start + length);
 					foreach (AnimationEvent e in s.clip.events)
 						if (start + e.time >= from && (start + e.time < end || end == start + length && e.time <= length)) due.Add(e);
 					from = end;
