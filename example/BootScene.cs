@@ -71,11 +71,6 @@ public static partial class GameWorld
 				s.products.Add(Product("BALLS" + i, i * 10, StoreKitCustomManager.CONSO_TYPE.consommable));
 			s.purchasePopupGOPrefab = PurchasePopup();
 		});
-		Kit.Make<GameParameters>("GameParameters", g => {
-			g.defaultBallsInStock = 3; g.hmacMd5Key = "parameters-key";
-			g.urlGameParametersRequest = server + "/parameters";
-			g.formatStringGameParametersRequest = header + "&u={7}&h={8}";
-		});
 		BuildCatalog();
 		Kit.Make<InAppPurchaseTracking>("InAppPurchaseTracking", t => {
 			t.urlTrackingBuyRequest = server + "/tracking/buy";
@@ -92,6 +87,15 @@ public static partial class GameWorld
 		});
 		// No ad system yet in this scene: the launch interstitial is done at once and the next scene loads.
 		Kit.Make<AdIntersticielLaunch>("AdIntersticielLaunch", a => a.adPlacementName = "launch");
+	}
+
+	static void BuildGameParameters()
+	{
+		Kit.Make<GameParameters>("GameParameters", g => {
+			g.defaultBallsInStock = 3; g.hmacMd5Key = "parameters-key";
+			g.urlGameParametersRequest = server + "/parameters";
+			g.formatStringGameParametersRequest = header + "&u={7}&h={8}";
+		});
 	}
 
 	static StoreKitCustomManager.PRODUCT Product(string code, int gain, StoreKitCustomManager.CONSO_TYPE conso)

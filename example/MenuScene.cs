@@ -19,6 +19,21 @@ public static partial class GameWorld
 		GameObject menuGO = Kit.GO("Menu");
 		menuGO.AddComponent<AudioSource>().clip = Kit.Clip("MENU_MUSIC", 60f);
 		Menu menu = Kit.Add<Menu>(menuGO);
+		// Created after Menu.Awake, which tells a fresh install from an old save by whether REACHEDLEVEL exists:
+		// these two read it (achievements at start, the parameters' level unlock). Later copies remove themselves.
+		Kit.Make<AchievementManager>("AchievementManager", a => {
+			foreach (string n in accumulated)
+				a.listAchievements.Add(new AchievementManager.Achievement { name = n.Split(':')[0],
+					type = AchievementManager.ACHIEVEMENT_TYPE.accumulate, accumulateLimit = float.Parse(n.Split(':')[1]) });
+			foreach (string n in booleans)
+				a.listAchievements.Add(new AchievementManager.Achievement { name = n, type = AchievementManager.ACHIEVEMENT_TYPE.boolean });
+			a.popupGOPrefab = AchievementPopup();
+			string[] order = new string[a.listAchievements.Count];
+			for (int i = 0; i < order.Length; i++)
+				order[i] = (i + 1).ToString();
+			a.xmlAchievementDisplayList = new TextAsset(string.Join("\n", order));
+		});
+		BuildGameParameters();
 		GameObject shooters = Kit.GO("ShootersMenu");
 		foreach (string type in System.Enum.GetNames(typeof(CharacterManager.TYPE)))
 			if (type != "none")
@@ -76,18 +91,6 @@ public static partial class GameWorld
 		}, missions);
 
 		menu.setupEnvironmentPanel = BuildEnvironmentPanel(environment);
-		Kit.Make<AchievementManager>("AchievementManager", a => {
-			foreach (string n in accumulated)
-				a.listAchievements.Add(new AchievementManager.Achievement { name = n.Split(':')[0],
-					type = AchievementManager.ACHIEVEMENT_TYPE.accumulate, accumulateLimit = float.Parse(n.Split(':')[1]) });
-			foreach (string n in booleans)
-				a.listAchievements.Add(new AchievementManager.Achievement { name = n, type = AchievementManager.ACHIEVEMENT_TYPE.boolean });
-			a.popupGOPrefab = AchievementPopup();
-			string[] order = new string[a.listAchievements.Count];
-			for (int i = 0; i < order.Length; i++)
-				order[i] = (i + 1).ToString();
-			a.xmlAchievementDisplayList = new TextAsset(string.Join("\n", order));
-		});
 	}
 
 	// An orthographic camera named "CameraGUI": the purchase and achievement popups are placed in front of it.

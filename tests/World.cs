@@ -16,6 +16,7 @@ public static class World
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "basket-tests", Guid.NewGuid().ToString("N"));
 		GameWorld.Start(dir, server);
+		Application.openedURLs.Clear();
 		return dir;
 	}
 
