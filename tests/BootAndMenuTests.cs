@@ -184,6 +184,8 @@ public class BootAndMenuTests
 		Assert.Equal(GameParameters.manager.defaultBallsInStock + 5, GameParameters.manager.ballsInStock);
 		Assert.True(GameParameters.manager.displayMsgInGame);
 		Assert.Equal("Sample message during the game", GameParameters.manager.textToDisplayInGame);
+		// A fresh install whose reply (UNLOCK_LEVELS 0) came before the menu still starts at the first level.
+		Assert.Equal(0, PlayerPrefs.GetInt("REACHEDLEVEL"));
 		World.NoErrors();
 	}
 

@@ -238,19 +238,6 @@ public class MenuRulesTests
 		Assert.Equal(all, PlayerPrefs.HasKey("GAMEPLAY_ALL_LEVELS_UNLOCKED_OVER"));
 	}
 
-	// A fresh install whose parameters reply (UNLOCK_LEVELS 0) comes before the menu must still start at level 0.
-	[Fact]
-	public void FreshInstallStartsAtTheFirstLevelWhenParametersComeFirst()
-	{
-		string url;
-		HttpListener listener = World.Server(out url);
-		World.Start(url);
-		World.RunUntil(() => PlayerPrefs.HasKey("BALLS_IN_STOCK"), 20);
-		World.ToMenu();
-		listener.Stop();
-		Assert.Equal(0, PlayerPrefs.GetInt("REACHEDLEVEL"));
-	}
-
 	// InitGame tops the stock up to nBallsInitial (3) and never lowers it.
 	[Theory]
 	[InlineData(1, 3)]
