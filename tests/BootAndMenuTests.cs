@@ -136,6 +136,7 @@ public class BootAndMenuTests
 		PlayerPrefs.SetFloat("ACHIEVEMENT_MANAGER_START_DATE", 0);
 		World.ToGame();
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GARAGE_PICKUP_TRUNK", 1);
+		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GAMEPLAY_1000_CUMMULATIVE_POINTS", 120);
 		Assert.Equal(1, PlayerPrefs.GetInt("GARAGE_PICKUP_TRUNK_OVER"));
 		Assert.Equal("In the trunk", GameObject.Find("AchievementTitle").GetComponent<SpriteText>().Text);
 		World.RunUntil(() => GameObject.Find("AchievementTitle") == null, 10);
@@ -145,6 +146,7 @@ public class BootAndMenuTests
 		World.Tap("Missions");
 		Assert.Equal("1 / 45 Missions accomplished", GameObject.Find("MissionsAccomplished").GetComponent<SpriteText>().Text);
 		Assert.Contains("In the trunk\nDrop the ball into the pickup\naccomplished", Items(Menu.manager.statsMissionsPanel.listMissions));
+		Assert.Contains("1,000 points\nScore 1,000 points in all\n12 %", Items(Menu.manager.statsMissionsPanel.listMissions));
 		World.Tap("MissionsBack");
 		Assert.NotNull(GameObject.Find("Play"));
 		World.NoErrors();

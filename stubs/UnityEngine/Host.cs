@@ -115,12 +115,12 @@ namespace UnityEngine
 			inFrame = false;
 		}
 
-		// Start for every live script that has not had it yet.
+		// Start for every live script that has not had it yet, unless it or its object is already due to be destroyed.
 		static void Start()
 		{
 			foreach (MonoBehaviour mb in Scripts(false))
 			{
-				if (mb.started || !mb.live) continue;
+				if (mb.started || !mb.live || destroyQueue.Exists(d => d.Value <= Time.timeNow && (ReferenceEquals(d.Key, mb) || ReferenceEquals(d.Key, mb.gameObject)))) continue;
 				mb.started = true;
 				mb.Call("Start");
 			}
