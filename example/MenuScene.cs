@@ -71,6 +71,7 @@ public static partial class GameWorld
 		menu.listPlayers = Kit.Make<UIScrollList>("PlayersList", null, players);
 		menu.playersListItemPrefab = ListItem("PlayerItem");
 		Kit.Button("NewPlayer", players, menu, "CreateNewPlayer");
+		Kit.Button("PlayOnline", players, GarlezoManager.manager, "OpenPlayPopup");
 		Back("PlayersBack", players, menu, "MenuHasBeenClickedFromPlayers");
 
 		menu.listScores = Kit.Make<UIScrollList>("ScoresList", null, scores);

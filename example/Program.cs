@@ -30,6 +30,7 @@ public static partial class GameWorld
 		Host.RegisterScene(4, "Game", BuildGameScene);
 		Application.LoadLevel(0);
 		Host.Frame();
+		UrbanAirshipAndroid.RegisterDevice();
 		RegisterLevels();
 	}
 

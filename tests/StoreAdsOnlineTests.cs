@@ -252,6 +252,19 @@ public class StoreAdsOnlineTests
 			Assert.Contains("Alice (K) 1200", scores);
 			Assert.Contains("player3 (K) 400", scores);
 
+			// On the way to play, the play popup: its text, its button to the page, and Skip.
+			World.Tap("ScoresBack");
+			World.Tap("Play");
+			World.Tap("PlayOnline");
+			World.Run(0.2f);
+			Assert.Equal("Play online and win prizes", GameObject.Find("GarlezoPlayPopupText").GetComponent<SpriteText>().Text);
+			World.Tap("GarlezoPlayPopupGarlezo");
+			World.Run(0.5f);
+			Assert.Equal(url + "/garlezo/page", Application.openedURLs.Last());
+			World.Tap("GarlezoPlayPopupClose");
+			World.Run(0.2f);
+			Assert.False(Shown("GarlezoPlayPopupText"));
+
 			GameOver();
 			World.RunUntil(() => log.Count("GET /garlezo/score") > 0 && WWW.pending == 0, 10);
 			World.Run(0.2f);
@@ -345,11 +358,12 @@ public class StoreAdsOnlineTests
 			World.RunUntil(() => SocialNetManager.manager.activateFacebook, 10);
 			Assert.Equal(url + "/social/page", SocialNetManager.manager.facebookInfos.FacebookLink);
 
-			UrbanAirship.manager.SendMessage("remoteRegistrationSucceeded", "TOKEN42");
+			// The push stand-in registered the device at launch, with a token of its own.
 			World.RunUntil(() => log.Count("GET /push/token") > 0, 10);
-			Match m = Regex.Match(log.Text, @"GET /push/token\?.*&u=([^&]*)&t=TOKEN42&h=(\w+)");
+			Match m = Regex.Match(log.Text, @"GET /push/token\?.*&u=([^&]*)&t=(\w+)&h=(\w+)");
 			Assert.True(m.Success);
-			Assert.Equal(Md5(m.Groups[1].Value + "TOKEN42_app-key"), m.Groups[2].Value);
+			Assert.Equal(1, log.Count("GET /push/token"));
+			Assert.Equal(Md5(m.Groups[1].Value + m.Groups[2].Value + "_app-key"), m.Groups[3].Value);
 			World.NoErrors();
 		}
 		finally
