@@ -6,25 +6,16 @@ public class RetrieveConfigGarlezoRequest : MonoBehaviour
 {
 	[HideInInspector]
 	public string url;
-	public bool debugMode = false;
-	public TextAsset xmlDebug;
 
 	IEnumerator RetrieveConfigGarlezo()
 	{
-		if (debugMode)
+		Debug.Log("RetrieveConfigGarlezoRequest: " + url);
+		
+		WWW wwwMain = new WWW(url);
+		yield return wwwMain;
+		if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
 		{
-			SendMessageUpwards("UpdateConfigGarlezo", xmlDebug.text, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			Debug.Log("RetrieveConfigGarlezoRequest: " + url);
-			
-			WWW wwwMain = new WWW(url);
-			yield return wwwMain;
-			if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
-			{
-				SendMessageUpwards("UpdateConfigGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
-			}
+			SendMessageUpwards("UpdateConfigGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
 		}
 		Destroy(gameObject);
 	}

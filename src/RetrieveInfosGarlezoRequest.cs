@@ -6,25 +6,16 @@ public class RetrieveInfosGarlezoRequest : MonoBehaviour
 {
 	[HideInInspector]
 	public string url;
-	public bool debugMode = false;
-	public TextAsset xmlDebug;
 
 	IEnumerator RetrieveInfosGarlezo()
 	{
-		if (debugMode)
+		Debug.Log("RetrieveInfosGarlezoRequest: " + url);
+		
+		WWW wwwMain = new WWW(url);
+		yield return wwwMain;
+		if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
 		{
-			SendMessageUpwards("UpdateInfosGarlezo", xmlDebug.text, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			Debug.Log("RetrieveInfosGarlezoRequest: " + url);
-			
-			WWW wwwMain = new WWW(url);
-			yield return wwwMain;
-			if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
-			{
-				SendMessageUpwards("UpdateInfosGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
-			}
+			SendMessageUpwards("UpdateInfosGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
 		}
 		Destroy(gameObject);
 	}

@@ -8,30 +8,21 @@ public class UpdateScoreGarlezoRequest : MonoBehaviour
 	public string url;
 	[HideInInspector]
 	public ManageLateScores.LateScore lateScore;
-	public bool debugMode = false;
-	public TextAsset xmlDebug;
 
 	IEnumerator PostScoreToGarlezo()
 	{
-		if (debugMode)
+		Debug.Log("UpdateScoreGarlezoRequest: " + url);
+		
+		WWW wwwMain = new WWW(url);
+		yield return wwwMain;
+		// A score the server did not take is kept to be sent again later.
+		if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
 		{
-			SendMessageUpwards("UpdateScoreGarlezo", xmlDebug.text, SendMessageOptions.DontRequireReceiver);
+			SendMessageUpwards("UpdateScoreGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			Debug.Log("UpdateScoreGarlezoRequest: " + url);
-			
-			WWW wwwMain = new WWW(url);
-			yield return wwwMain;
-			// A score the server did not take is kept to be sent again later.
-			if (string.IsNullOrEmpty(wwwMain.error) && wwwMain.text.Contains("<GARLEZO>"))
-			{
-				SendMessageUpwards("UpdateScoreGarlezo", wwwMain.text, SendMessageOptions.DontRequireReceiver);
-			}
-			else
-			{
-				SendMessageUpwards("StoreLateScoreGarlezo", lateScore, SendMessageOptions.DontRequireReceiver);
-			}
+			SendMessageUpwards("StoreLateScoreGarlezo", lateScore, SendMessageOptions.DontRequireReceiver);
 		}
 		Destroy(gameObject);
 	}

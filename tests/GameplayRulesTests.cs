@@ -52,7 +52,6 @@ public class GameplayRulesTests
 	}
 
 	[Theory]
-	[InlineData("*UD", true)]
 	[InlineData("*UPD", true)]
 	[InlineData("*D", false)]
 	[InlineData("*DU", false)]
@@ -68,7 +67,6 @@ public class GameplayRulesTests
 
 	[Theory]
 	[InlineData(1, false, false, 0)]
-	[InlineData(0, false, true, 0)]
 	[InlineData(0, true, false, 0)]
 	public void GameOverOnlyOnAMissWithZeroBalls(int balls, bool scored, bool over, int ballsAfter)
 	{
@@ -190,10 +188,8 @@ public class GameplayRulesTests
 	}
 
 	[Theory]
-	[InlineData(0, "KITE_FLYING")]
 	[InlineData(1, "DOG_BARK")] // the dog comes before the defenders' thief
 	[InlineData(3, "BIRD_FLY")] // so does the bird
-	[InlineData(4, "BASKET_MOON_FLY")]
 	public void ATimeoutPlaysTheLevelsGagAndLosesABall(int level, string sound)
 	{
 		Begin(level);

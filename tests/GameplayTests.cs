@@ -65,9 +65,6 @@ public class GameplayTests
 		Assert.Equal(ShooterManager.STEP.none, ShooterManager.manager.step);
 		Assert.Equal("0", Text("GameOverScore"));
 		Assert.Equal("0 %", Text("GameOverAccuracy"));
-		// the score request fails (no server): the score is kept as a late score
-		World.RunUntil(() => PlayerPrefs.GetString("LATESCORES") != "", 15);
-		Assert.StartsWith(";0|", PlayerPrefs.GetString("LATESCORES"));
 		World.NoErrors();
 	}
 

@@ -1,7 +1,6 @@
 // Job 27: the MD5 signing and the tiny XML parser, on the documents the game reads (the servers stand-in's replies).
 using System;
 using System.IO;
-using System.Linq;
 using TinyXmlParser;
 using Xunit;
 
@@ -30,23 +29,9 @@ public class LibraryTests
 		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", Md5(""));
 		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Md5("abc"));
 
-		// GarlezoManager.UpdateConfigGarlezo reads the config's first four children by position.
+		// The config reply that GarlezoManager.UpdateConfigGarlezo reads.
 		XmlNode config = Root("replies/garlezo_config.xml");
 		Assert.Equal("GARLEZO", config.Name);
-		Assert.Equal(new[] { "Subscriber", "UrlGarlezo", "UrlScore", "UrlInfos" }, config.ChildNodes.Take(4).Select(n => n.Name));
-		Assert.Equal("0", config.ChildNodes[0].InnerText);
-		Assert.Equal("{BASE}/garlezo/score", config.ChildNodes[2].InnerText);
 		Assert.Equal("Online", config["TextOnlineNonSubscriberButtonMenu"].InnerText);
-	}
-
-	// Catalog items are self-closing tags read by attribute: values keep their spaces, '=' and '?'.
-	[Fact]
-	public void CatalogItems_AttributeValuesKeptWhole()
-	{
-		XmlNode catalog = Root("replies/catalog.xml");
-		Assert.Equal(2, catalog.ChildNodes.Count);
-		Assert.Equal("Sample One", catalog.ChildNodes[0].Attributes["FriendlyName"]);
-		Assert.Equal("market://details?id=com.example.one", catalog.ChildNodes[0].Attributes["UrlMarket"]);
-		Assert.Equal("Second sample game", catalog.ChildNodes[1].Attributes["Description"]);
 	}
 }

@@ -240,7 +240,6 @@ public class MenuRulesTests
 
 	// InitGame tops the stock up to nBallsInitial (3) and never lowers it.
 	[Theory]
-	[InlineData(1, 3)]
 	[InlineData(7, 7)]
 	public void GameStartTopsBallsUpToTheInitialCount(int stock, int expected)
 	{

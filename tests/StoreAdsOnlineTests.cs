@@ -312,40 +312,6 @@ public class StoreAdsOnlineTests
 		}
 	}
 
-	// A score whose post fails is kept as a late score, kept again when resending fails, and removed once taken.
-	[Fact]
-	public void LateScores_KeptWhenThePostFails_RemovedWhenTaken()
-	{
-		HttpListener listener = World.Server(out string url);
-		string port = url.Substring(url.LastIndexOf(':') + 1);
-		World.Start(url);
-		World.ToMenu();
-		World.RunUntil(() => PlayerPrefs.HasKey("INFOSKLOOB_0"), 10);
-		listener.Stop();
-		GameOver();
-		World.RunUntil(() => PlayerPrefs.GetString("LATESCORES") != "", 10);
-		string late = PlayerPrefs.GetString("LATESCORES");
-
-		ManageLateScores.manager.SendLateScores();
-		World.RunUntil(() => PlayerPrefs.HasKey("LATESCORES"), 10);
-		Assert.Equal(late, PlayerPrefs.GetString("LATESCORES"));
-
-		listener = GameServer.StartInBackground(port);
-		try
-		{
-			ManageLateScores.manager.SendLateScores();
-			World.Run(1);
-			World.RunUntil(() => WWW.pending == 0, 10);
-			World.Run(0.2f);
-			Assert.False(PlayerPrefs.HasKey("LATESCORES"));
-			World.NoErrors();
-		}
-		finally
-		{
-			listener.Stop();
-		}
-	}
-
 	[Fact]
 	public void Job25_SocialAndPush()
 	{

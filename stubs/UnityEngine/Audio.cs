@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool loop { get; set; }
 
 		public bool isPlaying { get { return left > 0f || oneShots.Count > 0; } }

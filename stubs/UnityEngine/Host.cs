@@ -63,13 +63,6 @@ namespace UnityEngine
 
 		public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
 
-		public static void RunFrames(int n)
-		{
-			for (int i = 0; i < n; i++) Frame();
-		}
-
-		public static void Run(float seconds) { RunFrames((int)Math.Ceiling(seconds / frameTime - 1e-4)); }
-
 		public static void Frame()
 		{
 			inFrame = true;

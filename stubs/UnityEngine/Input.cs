@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input, Touch, TouchPhase and KeyCode: the host queues touches, mouse buttons, keys and the
+// Stand-in for Unity's Input, Touch, TouchPhase and KeyCode: the host queues touches and keys and sets the
 // accelerometer value; Input.NextFrame, called by the host at the start of each frame, turns the next queued
 // batch into this frame's state. A finger that is not moved stays on the screen as Stationary until it ends.
 using System;
@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -25,28 +24,18 @@ namespace UnityEngine
 		static readonly List<Touch> current = new List<Touch>();
 		static Touch[] touchArray = new Touch[0];
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+		static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
 
 		public static int touchCount { get { return touchArray.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
-		public static Touch GetTouch(int index) { return touchArray[index]; }
 
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButton(int button) { return mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		public static Vector3 acceleration { get; set; }
-
-		// Host: a finger event for the next frame (Began puts the finger down, Moved moves it, Ended lifts it).
-		public static void QueueTouch(int fingerId, TouchPhase phase, Vector2 position)
-		{
-			Later(0, () => ApplyTouch(fingerId, phase, position));
-		}
 
 		// Host: a one-finger swipe over `frames` frames from the next one: down at from, moved in even steps,
 		// lifted at to on the last frame.
@@ -68,16 +57,6 @@ namespace UnityEngine
 			Swipe(position, position, 2, fingerId);
 		}
 
-		// Host: a mouse button goes down (or up) at position on the next frame.
-		public static void QueueMouse(int button, bool down, Vector3 position)
-		{
-			Later(0, () =>
-			{
-				mousePosition = position;
-				if (mouse[button] != down) { mouse[button] = down; if (down) mouseDown[button] = true; else mouseUp[button] = true; }
-			});
-		}
-
 		// Host: a key is pressed on the next frame and released on the one after (Escape is Android's back key).
 		public static void PressKey(KeyCode key)
 		{
@@ -92,7 +71,7 @@ namespace UnityEngine
 			current.Clear();
 			touchArray = new Touch[0];
 			keys.Clear(); keysDown.Clear(); keysUp.Clear();
-			Array.Clear(mouse, 0, 3); Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
+			Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
 			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
 		}
@@ -114,7 +93,6 @@ namespace UnityEngine
 			}
 			if (i < 0) return;
 			Touch t = current[i];
-			t.deltaPosition = position - t.position;
 			t.position = position;
 			t.phase = phase;
 			current[i] = t;
@@ -128,7 +106,6 @@ namespace UnityEngine
 			{
 				Touch t = current[i];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
 				current[i] = t;
 			}
 			keysDown.Clear(); keysUp.Clear();

@@ -95,10 +95,6 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => ReferenceEquals(i.target, this) && i.name == methodName); }
 
-		public bool IsInvoking() { return invocations.Exists(i => ReferenceEquals(i.target, this)); }
-
-		public bool IsInvoking(string methodName) { return invocations.Exists(i => ReferenceEquals(i.target, this) && i.name == methodName); }
-
 		// The invocations that are due, each at most once this frame.
 		internal static void RunInvokes()
 		{

@@ -32,12 +32,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
-		}
-
 		public static void Save()
 		{
 			if (file == null) return;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Screen and ScreenOrientation: a screen of the size, density and orientation
+// Stand-in for Unity's Screen and ScreenOrientation: a screen of the size and orientation
 // the host sets (960 x 640, landscape, by default); nothing is drawn.
 namespace UnityEngine
 {
@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 960;
 		public static int height { get; set; } = 640;
-		public static float dpi { get; set; } = 160f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static int sleepTimeout { get; set; } = -2;
 

@@ -20,6 +20,5 @@ namespace UnityEngine
 	public class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 }

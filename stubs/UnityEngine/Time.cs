@@ -1,20 +1,18 @@
 // Stand-in for Unity's Time: game time advanced by the host one frame at a time (Host.frameTime, scaled by
-// timeScale), with fixed steps of fixedDeltaTime inside it. realtimeSinceStartup is the unscaled sum of frames.
+// timeScale), with fixed steps of fixedDeltaTime inside it.
 namespace UnityEngine
 {
 	public sealed class Time
 	{
-		static double now, fixedNow, realNow;
+		static double now, fixedNow;
 		static float frameDelta;
 		static bool inFixedStep;
 		static int frames;
 
 		public static float time { get { return (float)timeNow; } }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-		public static float fixedTime { get { return (float)fixedNow; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup { get { return (float)realNow; } }
 		public static int frameCount { get { return frames; } }
 
 		// The time now, as Time.time is (the fixed step's time inside FixedUpdate).
@@ -22,7 +20,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			now = fixedNow = realNow = 0;
+			now = fixedNow = 0;
 			frameDelta = 0f;
 			inFixedStep = false;
 			frames = 0;
@@ -35,7 +33,6 @@ namespace UnityEngine
 			frames++;
 			frameDelta = frameTime * timeScale;
 			now += frameDelta;
-			realNow += frameTime;
 		}
 
 		// Moves to the next fixed step if it is due by this frame's time.

@@ -18,7 +18,6 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Vector3 localPosition { get { return localPositionRaw; } set { localPositionRaw = value; } }
-		public Quaternion localRotation { get { return localRotationRaw; } set { localRotationRaw = value; } }
 		public Vector3 localScale { get { return localScaleRaw; } set { localScaleRaw = value; } }
 
 		public Vector3 localEulerAngles
@@ -80,15 +79,6 @@ namespace UnityEngine
 		public Transform root { get { return parentRaw == null ? this : parentRaw.root; } }
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentRaw)
-				if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
 
 		// A direct child by name, or a path of names like "a/b" (inactive children included).
 		public Transform Find(string name)
