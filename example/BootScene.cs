@@ -85,8 +85,7 @@ public static partial class GameWorld
 			u.baseUrlPushToken = server + "/push/token";
 			u.formatStringParametersPushToken = header + "&u={7}&t={8}&h={9}";
 		});
-		// No ad system yet in this scene: the launch interstitial is done at once and the next scene loads.
-		Kit.Make<AdIntersticielLaunch>("AdIntersticielLaunch", a => a.adPlacementName = "launch");
+		Kit.Make<LoadNextLevelAfterStart>("LoadNextLevelAfterStart");
 	}
 
 	static void BuildGameParameters()
@@ -307,12 +306,12 @@ public static partial class GameWorld
 		});
 	}
 
-	// The ad system, then the menu.
+	// The ad system, then the launch interstitial: once it is done or has failed, the next scene loads.
 	static void BuildAdsScene()
 	{
 		BuildAds();
 		BuildAdSource();
-		Kit.Make<LoadNextLevelAfterStart>("LoadNextLevelAfterStart");
+		Kit.Make<AdIntersticielLaunch>("AdIntersticielLaunch", a => a.adPlacementName = "launch");
 	}
 
 	static void BuildBootScene2()

@@ -19,6 +19,7 @@ public class AdProviderInmobi : IAdProvider {
 
 	#region Methods
 	public override void DisplayInterstitialAd () {
+		OnIntersticialAd_Fail();
 	}
 
 	public override void DisplayBannerAd () {

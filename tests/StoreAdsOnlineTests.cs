@@ -161,8 +161,13 @@ public class StoreAdsOnlineTests
 	[Fact]
 	public void Job22_BannerAndInterstitialAds()
 	{
-		World.Start();
-		World.ToMenu();
+		using (Printed log = new Printed())
+		{
+			World.Start();
+			World.ToMenu();
+			// The start's launch interstitial goes through the cascade, ADMOB then INMOBI, before the menu.
+			Assert.Equal(2, log.Count("Asking (ADMOB|INMOBI) for an interstitial"));
+		}
 		// The menu banner goes through ADMOB and INMOBI, both failing, and ends with one fail: the loading indicator goes.
 		AdLoadingIndicator spinner = Kit.Make<AdLoadingIndicator>("Spinner", l => l.texturesLoadingIcon = new Texture2D[] { Kit.Picture() });
 		World.Run(0.1f);
