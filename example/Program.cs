@@ -21,6 +21,8 @@ public static partial class GameWorld
 		Host.Reset(System.IO.Path.Combine(dir, "playerprefs.txt"), System.IO.Path.Combine(dir, "data"));
 		Screen.SetResolution(480, 800);
 		ShooterManager.eventsHaveBeenSetup = false;
+		// A quit (OnApplicationQuit) ended only the world that ran before.
+		typeof(Ad).GetField("isShuttingDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		marketPopup = null;
 		stars = null;
 		Host.RegisterScene(0, "Boot", BuildBootScene);

@@ -1,6 +1,6 @@
 // Stand-in for NeatPlug's AdMob plugin (AdmobAd and its AdmobAdAgent): no ad SDK, so no ad is ever served. A banner
-// or interstitial load answers, on a later frame, through the agent's OnFailedToReceiveAd /
-// OnFailedToReceiveAdInterstitial events; show, hide and reposition have nothing to act on.
+// or interstitial load answers after answerTime, as a request to the ad network would, through the agent's
+// OnFailedToReceiveAd / OnFailedToReceiveAdInterstitial events; show, hide and reposition have nothing to act on.
 using System;
 using UnityEngine;
 
@@ -29,6 +29,8 @@ public class AdmobAd
 		IABSkyscraper
 	}
 
+	const float answerTime = 0.1f;
+
 	static AdmobAd instance;
 	AdmobAdAgent agent;
 
@@ -47,7 +49,7 @@ public class AdmobAd
 
 	public void LoadInterstitialAd(bool hide)
 	{
-		agent.Invoke("FailInterstitial", 0f);
+		agent.Invoke("FailInterstitial", answerTime);
 	}
 
 	public void ShowInterstitialAd()
@@ -56,7 +58,7 @@ public class AdmobAd
 
 	public void LoadBannerAd(BannerAdType adType, AdLayout layout, Vector2 offset, bool hide)
 	{
-		agent.Invoke("FailBanner", 0f);
+		agent.Invoke("FailBanner", answerTime);
 	}
 
 	public void ShowBannerAd()
