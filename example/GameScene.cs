@@ -113,9 +113,9 @@ public static partial class GameWorld
 			net.AddClip(AnimationClip.Create(n, 0.5f, n == "idle"), n);
 		Kit.Add<BasketScoreManager>(scoreGO, b => b.basketAnim = net);
 		GameObject basket = Kit.GO("Basket", null, new Vector3(0, 3.05f, 0));
-		Kit.Make<SetBasketSize>("BasketSize", s => { s.refRadius = 0.23f; s.sizeCoefs = new float[] { 1.3f, 1.1f, 1f }; s.defaultSizeIndex = 0; }, basket.transform);
-		Hoop(basket.transform, "colliderUp", 0.12f, BasketScoreManager.COLLIDER_TYPE.up, scoreGO);
-		Hoop(basket.transform, "colliderDown", -0.18f, BasketScoreManager.COLLIDER_TYPE.down, scoreGO);
+		Transform size = Kit.Add<SetBasketSize>(Kit.GO("BasketSize", basket.transform, Vector3.zero), s => { s.refRadius = 0.23f; s.sizeCoefs = new float[] { 1.3f, 1.1f, 1f }; s.defaultSizeIndex = 0; }).transform;
+		Hoop(size, "colliderUp", 0.12f, BasketScoreManager.COLLIDER_TYPE.up, scoreGO);
+		Hoop(size, "colliderDown", -0.18f, BasketScoreManager.COLLIDER_TYPE.down, scoreGO);
 		GameObject basketTarget = Kit.GO("BasketTarget", null, new Vector3(0, 3.05f, 0));
 		Kit.Add<RepositionBasketTargetAccordingToBasketSize>(basketTarget);
 
