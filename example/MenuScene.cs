@@ -143,7 +143,7 @@ public static partial class GameWorld
 			foreach (string name in levelNames)
 				s.vignettes.Add(new SetupEnvironmentPanel.VIGNETTE { labelLANGName = "LEVEL_NAME_" + name, picture = Kit.Picture() });
 			s.windCheckBox = Kit.Make<UIStateToggleBtn>("Wind", b => { b.scriptWithMethodToInvoke = s; b.methodToInvoke = "WindCheckButtonHasBeenHit"; }, panel);
-			s.windForceSlider = Kit.Make<UISlider>("WindForce", b => { b.scriptWithMethodToInvoke = s; b.methodToInvoke = "WindForceHasBeenChanged"; }, panel);
+			s.windForceSlider = Kit.Make<UISlider>("WindForce", b => { b.scriptWithMethodToInvoke = s; b.methodToInvoke = "WindForceHasBeenChanged"; }, s.windCheckBox.transform);
 			s.backButton = Back("EnvironmentBack", panel, s, "MenuButtonHasBeenHit").gameObject;
 			s.beGoodOrInAppButton = Kit.GO("BeGoodOrInApp", panel);
 			s.unlockAllButton = Kit.Button("UnlockAll", panel, s, "UnlockButtonHasBeenHit").gameObject;
