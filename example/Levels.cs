@@ -36,7 +36,7 @@ public static partial class GameWorld
 		case "GARAGE":
 			PickUp(t);
 			Bmx(t);
-			Kit.Box(Prop("Roof", t, new Vector3(0, 5, 14)), new Vector3(10, 0.3f, 6), false).gameObject.AddComponent<HouseRoof>();
+			Kit.Box(Prop("Roof", t, new Vector3(0, 5, 3)), new Vector3(10, 0.3f, 6), false).gameObject.AddComponent<HouseRoof>();
 			Bird(t);
 			Defenders(t);
 			break;
@@ -147,24 +147,24 @@ public static partial class GameWorld
 			f.colliderTrunk = Kit.Box(Kit.GO("Trunk", friend.transform, new Vector3(0, 0.8f, 0)), new Vector3(0.5f, 0.8f, 0.3f), false);
 			f.iTweenFleePath = TweenPath("FleePath", level, new Vector3(-6, 0, 3), new Vector3(-10, 0, 6), new Vector3(-20, 0, 10));
 		});
-		GameObject car = Prop("PoliceCar", level, new Vector3(-30, 0, 8));
+		GameObject car = Prop("PoliceCar", level, new Vector3(-30, 0, 3));
 		Sound(car, "POLICE_SIREN");
 		Kit.Box(car, new Vector3(2, 1.5f, 4.5f), false).center = new Vector3(0, 0.75f, 0);
 		Kit.Add<PoliceCar>(car, p => {
 			p.fullSpeedCar = 0.3f; p.friendOnBentch = friend.transform;
-			p.itweenPathArrival = TweenPath("PoliceArrival", level, new Vector3(-30, 0, 8), new Vector3(-14, 0, 6), new Vector3(-8, 0, 5));
-			p.itweenPathDepart = TweenPath("PoliceDepart", level, new Vector3(-8, 0, 5), new Vector3(0, 0, 12), new Vector3(30, 0, 12));
+			p.itweenPathArrival = TweenPath("PoliceArrival", level, new Vector3(-30, 0, 3), new Vector3(-14, 0, 1), new Vector3(-8, 0, 0));
+			p.itweenPathDepart = TweenPath("PoliceDepart", level, new Vector3(-8, 0, 0), new Vector3(0, 0, 7), new Vector3(30, 0, 7));
 		});
 		StartAnimEvent(car, 4, 600);
 	}
 
 	static void SchoolBus(Transform level)
 	{
-		GameObject bus = Prop("SchoolBus", level, new Vector3(30, 0, 16));
+		GameObject bus = Prop("SchoolBus", level, new Vector3(30, 0, 3));
 		Sound(bus, "SCHOOLBUS_ENGINE");
 		Kit.Box(bus, new Vector3(2.5f, 3, 10), false).center = new Vector3(0, 1.5f, 0);
 		Kit.Add<SchoolBusMove>(bus, b => {
-			b.busPath = TweenPath("BusPath", level, new Vector3(30, 0, 16), new Vector3(0, 0, 17), new Vector3(-30, 0, 16));
+			b.busPath = TweenPath("BusPath", level, new Vector3(30, 0, 3), new Vector3(0, 0, 4), new Vector3(-30, 0, 3));
 			b.speed = 0.08f; b.wheelRotSpeedCoef = 50;
 			b.wheelsFront = Prop("WheelsFront", bus.transform, new Vector3(0, 0.5f, 3.5f)).transform;
 			b.wheelsRear = Prop("WheelsRear", bus.transform, new Vector3(0, 0.5f, -3.5f)).transform;
@@ -274,8 +274,8 @@ public static partial class GameWorld
 			p.bolt = Kit.Add<LightningBolt>(Kit.GO("Bolt", ping.transform, new Vector3(0.3f, 0.8f, 0.3f)));
 			p.particles = p.bolt.gameObject.AddComponent<ParticleRenderer>();
 			p.phylactere = Bubble(ping.transform);
-			// negative: the walk passes between the shooter and the basket
-			p.distanceFromShooter = -2; p.speed = 0.15f; p.ballSpeed = 1; p.timeFirstAnim = 3; p.timeBetweenAnims = 5;
+			// the walk starts this far behind the shooter and arcs 5 toward the basket: it crosses where a short throw lands
+			p.distanceFromShooter = 2.5f; p.speed = 0.15f; p.ballSpeed = 1; p.timeFirstAnim = 3; p.timeBetweenAnims = 5;
 		});
 	}
 
