@@ -223,7 +223,7 @@ public static partial class GameWorld
 	{
 		GameObject pickup = Prop("PICKUP", level, new Vector3(-7, 0, 2));
 		Kit.Box(pickup, new Vector3(2, 1.5f, 4.5f), false).center = new Vector3(0, 0.75f, 0);
-		Kit.Box(pickup, new Vector3(2.6f, 2.2f, 5.1f), true).center = new Vector3(0, 1, 0);
+		Kit.Box(pickup, new Vector3(2.6f, 2.2f, 2), true).center = new Vector3(0, 1, -3.6f); // drive-off zone, behind the body
 		Kit.Box(Kit.GO("PickupTrunk", pickup.transform, new Vector3(0, 1, -1.6f)), new Vector3(1.6f, 0.5f, 1.2f), true).gameObject.AddComponent<PickupTrunckCollider>();
 		Kit.Add<PickUp>(pickup, p => {
 			p.maxSpeed = 3; p.wheelRotSpeedCoef = 100;

@@ -249,7 +249,8 @@ public class GameplayRulesTests
 		Begin(3);
 		AudioSource.played.Clear();
 		Vector3 start = GameObject.Find("PICKUP").transform.position;
-		ThrowInto("PICKUP", 1.85f); // in its trigger, above its body
+		ThrowInto("PICKUP");
+		ShooterManager.manager.ball.position += Vector3.back * 3.6f; // in its drive-off trigger, behind its body
 		World.Run(0.5f);
 		Assert.Contains("PICKUP_BACKDRIVE", AudioSource.played);
 		Assert.Equal(ShooterManager.STEP.endAnim, ShooterManager.manager.step);
@@ -257,6 +258,18 @@ public class GameplayRulesTests
 		Assert.True((GameObject.Find("PICKUP").transform.position - start).magnitude > 1);
 		World.RunUntil(() => GameManager.manager.nBallsLeft == 2, 10);
 		Assert.Equal(1f, AchievementManager.manager.GetAccumulateAchievementProgress("GARAGE_PICKUP_MOVES"));
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void ABallFallingOnThePickupsBodySetsOffItsAlarmWithoutDrivingItOff()
+	{
+		Begin(3);
+		ThrowInto("PICKUP", 1.85f); // above its body
+		ShooterManager.manager.ball.rigidbody.velocity = Vector3.down * 5;
+		World.Run(0.5f);
+		Assert.Equal(1f, AchievementManager.manager.GetAccumulateAchievementProgress("GARAGE_PICKUP_ALARM"));
+		Assert.Equal(0f, AchievementManager.manager.GetAccumulateAchievementProgress("GARAGE_PICKUP_MOVES"));
 		World.NoErrors();
 	}
 }
