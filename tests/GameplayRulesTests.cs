@@ -246,7 +246,7 @@ public class GameplayRulesTests
 		AudioSource.played.Clear();
 		Vector3 start = GameObject.Find("PICKUP").transform.position;
 		ThrowInto("PICKUP");
-		ShooterManager.manager.ball.position += Vector3.back * 3.6f; // in its drive-off trigger, behind its body
+		ShooterManager.manager.ball.position += new Vector3(0, 0, -3.6f); // in its drive-off trigger, behind its body
 		World.Run(0.5f);
 		Assert.Contains("PICKUP_BACKDRIVE", AudioSource.played);
 		Assert.Equal(ShooterManager.STEP.endAnim, ShooterManager.manager.step);
