@@ -160,8 +160,8 @@ public class GameplayTests
 		PlayerPrefs.SetInt("ACTIVATE_WIND", 1);
 		World.StartShooting();
 		Assert.Equal(2f, Math.Abs(WeatherManager.manager.wind));
-		// easy: the basket is 1.3 times bigger
-		Assert.Equal(1.3f, GameObject.Find("BasketSize").transform.localScale.x, 3);
+		// easy: the basket, its hoop included, is 1.3 times bigger
+		Assert.Equal(1.3f, GameObject.Find("colliderUp").transform.lossyScale.x, 3);
 		Assert.Equal(0.23f * 1.3f, SetBasketSize.manager.radius, 3);
 		// the wind pushes the flying ball sideways: 0.5 x wind m/s each second
 		World.Swipe(0, 250);
