@@ -169,7 +169,7 @@ public class AchievementManager : MonoBehaviour {
 	{
         get
         {
-            return (float)(DateTime.Now - new DateTime(2012, 7, 1)).TotalSeconds - PlayerPrefs.GetFloat("ACHIEVEMENT_MANAGER_START_DATE") >= 10;
+            return (int)(DateTime.Now - new DateTime(2012, 7, 1)).TotalSeconds - PlayerPrefs.GetInt("ACHIEVEMENT_MANAGER_START_DATE") >= 10;
 		}
 	}
 	
@@ -220,7 +220,7 @@ public class AchievementManager : MonoBehaviour {
             // Init prefs
             if (!PlayerPrefs.HasKey("ACHIEVEMENT_MANAGER_START_DATE"))
             {
-                PlayerPrefs.SetFloat("ACHIEVEMENT_MANAGER_START_DATE", (float)(DateTime.Now - new DateTime(2012, 7, 1)).TotalSeconds);
+                PlayerPrefs.SetInt("ACHIEVEMENT_MANAGER_START_DATE", (int)(DateTime.Now - new DateTime(2012, 7, 1)).TotalSeconds);
             }
         }
         else

@@ -35,11 +35,11 @@ public class Bird : MonoBehaviour {
 		StopAllCoroutines();
 		animPlaying = false;
 		
-		// Zero vectors mean Start has not run yet, so those values are kept as they are.
-		if(initPos != Vector3.zero)
+		// A zero scale means Start has not run yet, so those values are kept as they are.
+		if(initScale != Vector3.zero)
 			transform.position = initPos;
 		
-		if(initEulerAngles != Vector3.zero)
+		if(initScale != Vector3.zero)
 			transform.localEulerAngles = initEulerAngles;
 		
 		if(initScale != Vector3.zero)

@@ -7,8 +7,9 @@ public class DisplayNumberOfTriangles : MonoBehaviour {
 		nTriangles = 0;
 		MeshFilter[] meshFilters = FindObjectsOfType (typeof(MeshFilter)) as MeshFilter[];
 		foreach(MeshFilter mf in meshFilters) {
-			// activeSelf checks only the object's own flag, not its parents'.
-			if(mf.gameObject.activeSelf) {
+			// activeSelf checks only the object's own flag, not its parents'; a filter with no mesh
+			// is skipped.
+			if(mf.gameObject.activeSelf && mf.sharedMesh) {
 				dStr += mf.name + " (sharedmesh=" + mf.sharedMesh.name + ") : tris = " + (int)(mf.sharedMesh.triangles.Length/3) + " vert = " + mf.sharedMesh.vertexCount + "\n";
 				// Three indices per triangle.
 				nTriangles += (int)(mf.sharedMesh.triangles.Length/3);

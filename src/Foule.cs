@@ -46,4 +46,10 @@ public class Foule : MonoBehaviour {
 		// pixPerSec frames per second; 10 ticks every 0.1 s.
 		InvokeRepeating("ComputeOffsets", 0.0f, 1.0f/pixPerSec);
 	}
+	
+	void OnDestroy () {
+		// The copies made at Start go with the crowd.
+		if(materials == null) return;
+		foreach(Material material in materials) Destroy(material);
+	}
 }

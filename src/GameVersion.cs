@@ -20,15 +20,14 @@ public class GameVersion : MonoBehaviour {
 			version = VERSION.HD;
 		}
 
-		// A duplicate destroys the already registered manager's object, not itself, yet manager
-		// keeps pointing at the destroyed instance.
+		// A duplicate destroys itself and the registered manager stays.
 		if (!manager)
 		{
 			manager = this;
 			DontDestroyOnLoad(gameObject);
 		}
 		else
-			Destroy(manager.gameObject);
+			Destroy(gameObject);
 	}
     #endregion
 

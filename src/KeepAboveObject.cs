@@ -10,9 +10,11 @@ public class KeepAboveObject : MonoBehaviour
 
 	void Start ()
 	{
-		// With the default true the object removes itself at start, so LateUpdate runs only when
-		// the flag is off.
+		// On Android, with the default true, the object removes itself at start, so LateUpdate
+		// runs only when the flag is off.
+#if UNITY_ANDROID
 		if (destroyProjectorIfAndroidPlatform) { Destroy(gameObject); }
+#endif
 	}
 
 	void LateUpdate ()

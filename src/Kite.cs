@@ -92,7 +92,7 @@ public class Kite : MonoBehaviour
 
 		while (elapsedTime < attackDuration * 2)
 		{
-			float k = elapsedTime / attackDuration;
+			float k = elapsedTime / (attackDuration * 2);
 			// Parabola 1 at k 0 and 1, 0 at k 0.5, so height dips to target.y mid-attack.
 			float kpos = 4 * (Mathf.Pow(k - 0.5f, 2));
 			Vector3 pos;
@@ -116,7 +116,7 @@ public class Kite : MonoBehaviour
 			elapsedTime += Time.deltaTime;
 			transform.LookAt(lookAtPoint);
 
-			transform.Rotate(transform.forward, kiteAngle);
+			transform.Rotate(transform.forward, kiteAngle * Mathf.Rad2Deg, Space.World);
 			
 			SetLinePoints(ref linePoints);
 			kiteLine.Draw3D();

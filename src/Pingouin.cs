@@ -124,6 +124,8 @@ public class Pingouin : MonoBehaviour {
 		}
 		
 		DisactivateMeshRenderers();
+		SetJetPack(false);
+		audioSource.Stop();
 		Invoke("Walk", timeBetweenAnims*(1f+Random.value*0.2f));
 		mode = MODE.none;
 	}
@@ -220,8 +222,8 @@ public class Pingouin : MonoBehaviour {
 			// bulge.
 			float offsetX = 0.5f*(1f-Mathf.Abs((nPoints-1)/2f-i)/((nPoints-1)/2f));
 			pathList[i] = dummy.transform.position + dummy.transform.right * offsetX;
-			dummy.transform.Translate(dir * dist / nPoints);
-			dummy.transform.Rotate(dummy.transform.forward, 3f*Mathf.PI/nPoints);
+			dummy.transform.Translate(dir * dist / (nPoints-1), Space.World);
+			dummy.transform.Rotate(dummy.transform.forward, 3f*Mathf.PI/nPoints, Space.World);
 		}
 		
 		Destroy (dummy);

@@ -23,7 +23,8 @@ public class PoliceCar : MonoBehaviour {
 		bool brakeSoundPlayed = false;
 		while (step < 1f) {
 			step += speed * Time.deltaTime;
-			// In the last tenth of the path the car brakes by 2% per frame.
+			// In the last tenth of the path the car brakes by 2% per frame, down to a tenth of its
+			// full speed, so that it always arrives.
 			if (step > 0.9f) {
 				if (!brakeSoundPlayed) {
 					if(SoundsManager.manager)
@@ -32,7 +33,7 @@ public class PoliceCar : MonoBehaviour {
 					}
 					brakeSoundPlayed = true;
 				}
-				speed *= 0.98f;
+				speed = Mathf.Max(fullSpeedCar * 0.1f, speed * 0.98f);
 			}
 			transform.position = iTween.PointOnPath(arrivalPath, step);
 			// Looks slightly ahead along the path so the car faces the way it moves.

@@ -54,7 +54,8 @@ public class PopupAchievement : MonoBehaviour {
 	}
 	
 	private void Start() {
-		Camera cameraGUI = GameObject.Find ("CameraGUI").camera;
+		GameObject cameraGUIGO = GameObject.Find ("CameraGUI");
+		Camera cameraGUI = cameraGUIGO ? cameraGUIGO.camera : null;
 		
 		if(cameraGUI){
 			targetPos = cameraGUI.ViewportToWorldPoint(targetViewportPos);

@@ -6,6 +6,6 @@ public class Radar : MonoBehaviour {
 
 	void Update() {
 		// The rotation rate swings with sin(time), so the radar turns back and forth.
-		transform.Rotate (Vector3.up, rotSpeed * Mathf.Sin(Time.time), Space.Self);
+		transform.Rotate (Vector3.up, rotSpeed * Mathf.Sin(Time.time) * Time.deltaTime, Space.Self);
 	}
 }

@@ -14,6 +14,6 @@ public class Satellite : MonoBehaviour {
 		angle += Time.deltaTime * rotSpeed / 40f;
 
 		transform.LookAt(Vector3.zero);
-		transform.Rotate(transform.forward, angle);
+		transform.Rotate(transform.forward, angle, Space.World);
 	}
 }

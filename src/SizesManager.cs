@@ -65,16 +65,16 @@ public class SizesManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Start and Update both reassign manager to this instance on every frame.
+    /// Start and Update register this instance again only if no manager is left.
     /// </summary>
     void Start()
     {
-        manager = this;
+        if (!manager) manager = this;
     }
 
     void Update()
     {
-        manager = this;
+        if (!manager) manager = this;
     }
 
     public enum TYPE { buttonMenu, buttonGarlezo, logoGarlezo, bestScoresScroll, facebookLogo, option1, option2, option3, option4, option5 };

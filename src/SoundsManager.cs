@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +7,6 @@ public class SoundsManager : MonoBehaviour {
 	public static SoundsManager manager;
 	
 	public AudioSource audioMusic;
-	string soundName ;
 	[System.Serializable]
 	public class SOUNDITEM{
 		public string name;
@@ -69,8 +69,11 @@ public class SoundsManager : MonoBehaviour {
 		}
 		
 
+		// The listener volume follows the sound setting; the music has a setting of its own.
 		if ( audioMusic ) {
-		}		
+			audioMusic.ignoreListenerVolume = true;
+		}
+		SetVolume();
 	}
 	
 	/// <summary>
@@ -90,8 +93,9 @@ public class SoundsManager : MonoBehaviour {
 	/// <summary>
 	/// PlaySound After a delay (use in case of need)
 	/// </summary>
-	void PlaySoundDelayed(){
-		PlaySound(soundName);
+	IEnumerator PlaySoundDelayed(string name, float time){
+		yield return new WaitForSeconds(time);
+		PlaySound(name);
 	}
 	
 	/// <summary>
@@ -100,10 +104,8 @@ public class SoundsManager : MonoBehaviour {
 	/// <param name="name">Name of sound</param>
 	/// <param name="time">Duration before playing sound</param>
 	public void PlaySound(string name, float time ){
-		// Only one delayed name is kept, so a second call before the first delay ends plays the
-		// second name twice.
-		soundName = name ;	
-		Invoke("PlaySoundDelayed", time);
+		// Each delayed sound waits in a coroutine of its own.
+		StartCoroutine(PlaySoundDelayed(name, time));
 	}
 	
 	/// <summary>

@@ -133,7 +133,7 @@ public class BootAndMenuTests
 	public void Job07_AchievementsAndMissions()
 	{
 		World.Start();
-		PlayerPrefs.SetFloat("ACHIEVEMENT_MANAGER_START_DATE", 0);
+		PlayerPrefs.SetInt("ACHIEVEMENT_MANAGER_START_DATE", 0);
 		World.ToGame();
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GARAGE_PICKUP_TRUNK", 1);
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GAMEPLAY_1000_CUMMULATIVE_POINTS", 120);

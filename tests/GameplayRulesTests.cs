@@ -240,6 +240,32 @@ public class GameplayRulesTests
 	}
 
 	[Fact]
+	public void TheWalkingPenguinLasersAStrayBallIntoTheBasket()
+	{
+		Begin(4);
+		Pingouin penguin = (Pingouin)UnityEngine.Object.FindObjectOfType(typeof(Pingouin));
+		World.RunUntil(() => penguin.isWalking, 20);
+		ThrowInto("Pingouin", 0.6f);
+		World.RunUntil(() => penguin.isLasering, 1);
+		World.RunUntil(() => GameManager.manager.score > 0, 8);
+		Assert.Equal(20, GameManager.manager.score);
+		World.NoErrors();
+	}
+
+	// A police car slow enough that its braking alone would never bring it to the bench still arrives.
+	[Fact]
+	public void ASlowPoliceCarStillArrives()
+	{
+		Begin(1);
+		PoliceCar car = (PoliceCar)UnityEngine.Object.FindObjectOfType(typeof(PoliceCar));
+		car.fullSpeedCar = 0.05f;
+		AudioSource.played.Clear();
+		car.SendMessage("StartAnim");
+		World.RunUntil(() => AudioSource.played.Contains("POLICEMEN"), 40);
+		World.NoErrors();
+	}
+
+	[Fact]
 	public void ABallInThePickupMakesItDriveOffAndLosesTheBall()
 	{
 		Begin(3);

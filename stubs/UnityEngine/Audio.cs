@@ -32,6 +32,7 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
+		public bool ignoreListenerVolume { get; set; }
 
 		public bool isPlaying { get { return left > 0f || oneShots.Count > 0; } }
 
