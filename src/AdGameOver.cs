@@ -17,6 +17,14 @@ public class AdGameOver : Ad {
         StartCoroutine(CheckDisplay_Coroutine());
     }
 
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        // Disabling the object stops the poll; it starts again here once Start has run.
+        if (this.started)
+            StartCoroutine(CheckDisplay_Coroutine());
+    }
+
 	protected IEnumerator CheckDisplay_Coroutine(){
 		yield return new WaitForSeconds(checkPeriod);
 		

@@ -107,7 +107,7 @@ public class AdSystemTestScript : MonoBehaviour_CustomBase {
             }
         }
 		GUILayout.Label("Current AdProvider : " + AdManager.manager.currentProviderType.ToString());
-		GUILayout.Label("Displaying ad : " + this.ads[this.currentIndex].adPlacementName);
+		GUILayout.Label("Displaying ad : " + (this.currentIndex >= 0 ? this.ads[this.currentIndex].adPlacementName : string.Empty));
 	}
 
 	protected void SwitchActiveAd() {

@@ -170,7 +170,8 @@ public class AdTextureInGame : MonoBehaviour_CustomBase
 			AdManager.DebugLog("Ad request NO ERROR: " + this.xmlRequest.text, this, AdManager.DebugType.LOG);
 			
 			XmlDocument xmlDoc = new XmlDocument();
-			xmlDoc.LoadXml(this.xmlRequest.text);
+			// A reply that is not well-formed counts as no document.
+			try { xmlDoc.LoadXml(this.xmlRequest.text); } catch (XmlException) { xmlDoc = null; }
 			if (xmlDoc != null)
 			{
 				// Server response XML contains Ad

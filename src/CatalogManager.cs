@@ -147,7 +147,9 @@ public class CatalogManager : MonoBehaviour
 	    if (string.IsNullOrEmpty(wwwMain.error))
 	    {
 			// A failed load leaves texture null, and the popup then falls back to the text button.
-			catalog[indexInCatalog].texture = new Texture2D(wwwMain.texture.width, wwwMain.texture.height);
+			Texture2D loaded = wwwMain.texture;
+			catalog[indexInCatalog].texture = new Texture2D(loaded.width, loaded.height);
+			Destroy(loaded);
 	    	wwwMain.LoadImageIntoTexture(catalog[indexInCatalog].texture);
 		}
 	}
@@ -165,9 +167,8 @@ public class CatalogManager : MonoBehaviour
 			
 			string[] urlSplit = cat.urlPix.Split('/'); //separate path from filename in url
 			// The cache name is the last url segment up to its first dot, so "a/b/game.icon.jpg"
-			// maps to "game.png"; a segment with no dot makes IndexOf return -1 and Substring
-			// throw.
-			string fileName = urlSplit[urlSplit.Length-1].Substring(0, urlSplit[urlSplit.Length-1].IndexOf('.'));
+			// maps to "game.png"; a segment with no dot is taken whole.
+			string fileName = urlSplit[urlSplit.Length-1].Split('.')[0];
 			StartCoroutine(LoadTextureFromFile("file://"+appDocumentsFolder+"/"+fileName+".png", catalog.IndexOf(cat)));
 		}
 			
@@ -201,9 +202,8 @@ public class CatalogManager : MonoBehaviour
 		string[] names = PlayerPrefs.GetString("CATALOG_NAMES").Split('|');
 		string[] descriptions = PlayerPrefs.GetString("CATALOG_DESCRIPTIONS").Split('|');
 		
-		// The average of the four counts equals names.Length when all match, e.g. 3,3,3,3 gives 3;
-		// it can also match unequal counts such as 2,4,3,3.
-		if((urls.Length+urlsMarket.Length+names.Length+descriptions.Length)/4 != names.Length)
+		// The four lists must have as many entries each.
+		if(urls.Length != names.Length || urlsMarket.Length != names.Length || descriptions.Length != names.Length)
 		{
 			Debug.Log("BuildCatalog WRONG COUNT");
 			Debug.Log(PlayerPrefs.GetString("CATALOG_URLSPIX"));
@@ -248,7 +248,7 @@ public class CatalogManager : MonoBehaviour
 		for(int i=0; i<urls.Length; i++)
 		{
 			string[] urlSplit = urls[i].Split('/');
-			string fileName = urlSplit[urlSplit.Length-1].Substring(0, urlSplit[urlSplit.Length-1].IndexOf('.'));
+			string fileName = urlSplit[urlSplit.Length-1].Split('.')[0];
 			
 			string localImagePath = appDocumentsFolder+"/"+fileName+".png";
 			// A file already on disk is never refreshed, even if the picture behind the same file

@@ -100,8 +100,8 @@ public class CatalogPopup : MonoBehaviour
 				if(Screen.height > Screen.width)
 				{
 					// Each frame the position drifts toward tilt.y*50 ahead at rate deltaTime*8,
-					// so tilting scrolls continuously.
-					scrollPosition = GUILayout.BeginScrollView (Vector3.Lerp(scrollPosition, scrollPosition + new Vector2(lowPassValue.y, 0)*50, Time.deltaTime*8), GUILayout.Width(width));
+					// so tilting scrolls the stacked items continuously.
+					scrollPosition = GUILayout.BeginScrollView (Vector3.Lerp(scrollPosition, scrollPosition + new Vector2(0, lowPassValue.y)*50, Time.deltaTime*8), GUILayout.Width(width));
 				} else
 				{
 					scrollPosition = GUILayout.BeginScrollView (Vector3.Lerp(scrollPosition, scrollPosition + new Vector2(lowPassValue.y, 0)*50, Time.deltaTime*8), GUILayout.Width(width));
@@ -144,9 +144,8 @@ public class CatalogPopup : MonoBehaviour
 					}
 					GUILayout.FlexibleSpace();
 				
-				// Same condition as the BeginHorizontal above; a square screen takes neither
-				// branch there but opens the row, and so skips this EndHorizontal.
-				if(Screen.width > Screen.height)
+				// Same condition as the BeginHorizontal above, a square screen included.
+				if(Screen.width >= Screen.height)
 				{
 					GUILayout.EndHorizontal();
 				}

@@ -27,10 +27,12 @@ public class FetchPicture : MonoBehaviour {
 	    {
 			// Re-encoded to PNG whatever the source format, matching the ".png" name the loader
 			// expects.
-			byte[] png = wwwMain.texture.EncodeToPNG();
+			Texture2D texture = wwwMain.texture;
+			byte[] png = texture.EncodeToPNG();
+			Destroy(texture);
 			
 			string[] urlSplit = url.Split('/'); //separate path from filename in url
-			string fileName = urlSplit[urlSplit.Length-1].Substring(0, urlSplit[urlSplit.Length-1].IndexOf('.'));
+			string fileName = urlSplit[urlSplit.Length-1].Split('.')[0];
 			
 			string appDocumentsFolder = CatalogManager.manager.appDocumentsFolder;
 			string path = appDocumentsFolder + "/" +fileName+".png";

@@ -107,7 +107,7 @@ public class FlurryCustomManager : MonoBehaviour
 #if UNITY_IPHONE
 		FlurryBind.endTimedEvent(eventName);
 #elif UNITY_ANDROID
-		FlurryAndroid.endTimedEvent(eventName);
+		FlurryAndroid.endTimedEvent(eventName,parameters);
 #endif
 	}
 

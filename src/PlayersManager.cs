@@ -87,7 +87,7 @@ public int currentPlayerLatestScore{
 		{
 			PlayerPrefs.SetInt (key, 0);
 		}
-		if (!PlayerPrefs.HasKey(hmacKey))
+		if (!PlayerPrefs.HasKey(hmacKey) && GarlezoManager.manager != null)
 		{	
 		    PlayerPrefs.SetString (hmacKey, GarlezoManager.manager.getMd5Hash(hmacMd5Key, MeliMelo(PlayerPrefs.GetInt(key).ToString())));
 		}
@@ -126,7 +126,7 @@ public int currentPlayerBestScore{
 		{
 			PlayerPrefs.SetInt (key, 0);
 		}
-		if (!PlayerPrefs.HasKey(hmacKey))
+		if (!PlayerPrefs.HasKey(hmacKey) && GarlezoManager.manager != null)
 		{	
 		    PlayerPrefs.SetString (hmacKey, GarlezoManager.manager.getMd5Hash(hmacMd5Key, MeliMelo(PlayerPrefs.GetInt(key).ToString())));
 		}

@@ -10,7 +10,10 @@ public class PubDisplayPanel : MonoBehaviour {
 	public string pubMaterialName;
 
 	public void PubMaterialIsReady(PubMaterialsManager.PUBMATERIAL pubMaterial){
-		renderer.materials[materialIndex] = pubMaterial.material;
+		// materials gives a copy: the changed array is set back.
+		Material[] materials = renderer.materials;
+		materials[materialIndex] = pubMaterial.material;
+		renderer.materials = materials;
 		renderer.enabled = true;
 		pubMaterial.onPubMaterialIsReady -= PubMaterialIsReady;
 	}
@@ -31,8 +34,7 @@ public class PubDisplayPanel : MonoBehaviour {
 		PubMaterialsManager.PUBMATERIAL pubMaterial = PubMaterialsManager.manager.GetPubMaterial(pubMaterialName);
 		if(pubMaterial!=null){
 			if(pubMaterial.isOK){
-				renderer.materials[materialIndex] = pubMaterial.material;
-				renderer.enabled = true;
+				PubMaterialIsReady(pubMaterial);
 			}
 			else{
 				// Not ready yet: wait for the manager's notification. The handler unsubscribes

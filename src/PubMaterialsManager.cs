@@ -47,7 +47,7 @@ public class PubMaterialsManager : MonoBehaviour {
 		
 		// One loaded ad may feed several materials. Each gets the texture and its own scale, then
 		// fires its ready event.
-		var materialsList = from item in dicoPubMaterials where item.Value.adTextureInGame.Equals(adTextureInGameLoaded) select item;
+		var materialsList = from item in dicoPubMaterials where item.Value.adTextureInGame == adTextureInGameLoaded select item;
 		foreach(KeyValuePair<string, PUBMATERIAL> pair in materialsList){
 			pair.Value.material.mainTexture = adTextureInGameLoaded.GetAdTexture();
 			pair.Value.material.mainTextureScale = pair.Value.textureScale;

@@ -163,6 +163,7 @@ public class StoreKitCustomManager : MonoBehaviour {
 	public void RestoreTransactionsSucceeded() 
 	{
         Debug.Log("RestoreTransactionsSucceeded");
+		purchasePopup.DestroyPopup(3.0f);
 	}
 	
 	
@@ -191,7 +192,8 @@ public class StoreKitCustomManager : MonoBehaviour {
 		}
 		else
 		{
-			Camera cam = GameObject.Find("CameraGUI").camera;
+			GameObject camGO = GameObject.Find("CameraGUI");
+			Camera cam = camGO ? camGO.camera : null;
 			if(cam)
 				purchasePopup._transform.position = cam.transform.position + cam.transform.forward;
 			else

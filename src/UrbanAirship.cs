@@ -42,9 +42,11 @@ public class UrbanAirship : MonoBehaviour {
 	
 	
 	void Awake () {
-		// Only the first instance becomes the manager, but every copy survives scene loads.
+		// Only the first instance becomes the manager and survives scene loads; a copy destroys itself.
 		if( !manager ){
 			manager = this  ;
+		} else {
+			Destroy(gameObject);
 		}
 		DontDestroyOnLoad(gameObject);
 	}

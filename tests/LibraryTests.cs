@@ -34,4 +34,19 @@ public class LibraryTests
 		Assert.Equal("GARLEZO", config.Name);
 		Assert.Equal("Online", config["TextOnlineNonSubscriberButtonMenu"].InnerText);
 	}
+
+	[Fact]
+	public void XmlParserKeepsCommentsOutNestedSameNamesApartAndLongDocumentsWhole()
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<!-- reply --><A><A><B>1</B></A><B>2</B></A>");
+		XmlNode a = doc.FirstChild;
+		Assert.Equal("A", a.Name);
+		Assert.Equal(2, a.ChildNodes.Count);
+		Assert.Equal("1", a["A"]["B"].InnerText);
+		Assert.Equal("2", a["B"].InnerText);
+
+		doc.LoadXml("<L>" + string.Concat(System.Linq.Enumerable.Repeat("<I/>", 1200)) + "</L>");
+		Assert.Equal(1200, doc.ChildNodes[1].ChildNodes.Count);
+	}
 }

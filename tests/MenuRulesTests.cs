@@ -47,6 +47,14 @@ public class MenuRulesTests
 		PlayerPrefs.SetString("LATESTSCORE_HMAC_Ann_medium", "0");
 		Assert.Equal(-500, PlayersManager.manager.currentPlayerBestScore);
 		Assert.Equal(-40, PlayersManager.manager.currentPlayerLatestScore);
+
+		// With no hash manager, a new player's scores read 0.
+		GarlezoManager garlezo = GarlezoManager.manager;
+		GarlezoManager.manager = null;
+		Player("Cid", 1);
+		Assert.Equal(0, PlayersManager.manager.currentPlayerBestScore);
+		Assert.Equal(0, PlayersManager.manager.currentPlayerLatestScore);
+		GarlezoManager.manager = garlezo;
 	}
 
 	[Fact]
@@ -150,7 +158,7 @@ public class MenuRulesTests
 	public void AccumulatedAchievementUnlocksOnceAtItsLimit()
 	{
 		World.Start();
-		PlayerPrefs.SetFloat("ACHIEVEMENT_MANAGER_START_DATE", 0);
+		PlayerPrefs.SetInt("ACHIEVEMENT_MANAGER_START_DATE", 0);
 		World.ToMenu();
 		AchievementManager.manager.IncreaseAccumulateAchievementProgress("GARAGE_BMX_FALLS", 2);
 		Assert.False(PlayerPrefs.HasKey("GARAGE_BMX_FALLS_OVER"));
@@ -171,7 +179,7 @@ public class MenuRulesTests
 	public void BooleanAchievementUnlocksWithOrWithoutPopup(bool value, bool showAlert, bool over, int popups)
 	{
 		World.Start();
-		PlayerPrefs.SetFloat("ACHIEVEMENT_MANAGER_START_DATE", 0);
+		PlayerPrefs.SetInt("ACHIEVEMENT_MANAGER_START_DATE", 0);
 		World.ToMenu();
 		AchievementManager.manager.SetBooleanAchievementProgress("CREDITS1", value, showAlert);
 		Assert.Equal(over, AchievementManager.manager.isAchievementOver("CREDITS1"));
@@ -199,6 +207,24 @@ public class MenuRulesTests
 		World.Tap("Catalog");
 		World.Run(0.1f);
 		Assert.Equal(count > 0, Object.FindObjectOfType(typeof(CatalogPopup)) != null);
+		World.NoErrors();
+	}
+
+	// A catalog reply whose picture url has no dot: the picture is cached under the whole last segment and shown.
+	[Fact]
+	public void CatalogPictureNamedWithoutADot()
+	{
+		string dir = World.Start();
+		World.ToMenu();
+		string picture = Path.Combine(dir, "picture");
+		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "replies", "catalog_one.png"), picture);
+		CatalogManager.manager.SendMessage("FeedCatalog",
+			"<GARLEZO><ITEM FriendlyName=\"A\" UrlPicture=\"file://" + picture + "\" UrlMarket=\"market://a\" Description=\"Game A\"/></GARLEZO>");
+		World.RunUntil(() => File.Exists(Path.Combine(Application.persistentDataPath, "picture.png")), 5);
+		World.Tap("Catalog");
+		World.Run(0.5f);
+		Assert.NotNull(CatalogManager.manager.catalog[0].texture);
+		Assert.NotNull(Object.FindObjectOfType(typeof(CatalogPopup)));
 		World.NoErrors();
 	}
 

@@ -106,6 +106,9 @@ public class StoreAdsOnlineTests
 			Menu.manager.panelManager.BringIn("EnvironmentPanel");
 			World.Run(0.1f);
 			GoogleIAB.testPays = true;
+			// A restore with nothing to restore closes its popup, so the purchase after it is not refused.
+			StoreKitCustomManager.manager.RestoreAllTransactions();
+			World.Run(3.5f);
 			World.Tap("UnlockAll");
 			World.Run(0.5f);
 			Assert.Equal(LevelManager.manager.levels.Count - 1, LevelManager.manager.reachedLevel);
@@ -147,6 +150,19 @@ public class StoreAdsOnlineTests
 		{
 			GoogleIAB.testPays = false;
 		}
+	}
+
+	// With no placeholder and no GUI camera in the scene, the popup still opens, at its fallback place.
+	[Fact]
+	public void PurchasePopupWithNoGUICamera()
+	{
+		World.Start();
+		World.ToMenu();
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("CameraGUI"));
+		StoreKitCustomManager.manager.StartPurchasing("BALLS1");
+		World.Run(0.1f);
+		Assert.True(Shown("PurchaseFailed"));
+		World.NoErrors();
 	}
 
 	static int FailsOfAMenuBannerRequest()
@@ -232,6 +248,12 @@ public class StoreAdsOnlineTests
 			Input.Tap(new Vector2(p.x, p.y));
 			World.Run(0.3f);
 			Assert.Equal(url + "/ad/landing", Application.openedURLs.Skip(opened).Single());
+
+			// The next game's panel starts with the ad already loaded.
+			World.Tap("Back");
+			World.Tap("MenuInGameMenu");
+			World.ToGame();
+			Assert.Same(pub.material, GameObject.Find("AdPanel").renderer.material);
 			World.NoErrors();
 		}
 		finally

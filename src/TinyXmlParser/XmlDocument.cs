@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Text.RegularExpressions;
 
 namespace TinyXmlParser
 {
@@ -10,8 +11,7 @@ namespace TinyXmlParser
 	public class XmlDocument : XmlNode
 	{
 		/// <summary>
-		/// Counts every node parsed over this document's lifetime, not the current depth; it is
-		/// never reset, so after 1000 nodes parsing stops returning content.
+		/// Depth of the node being parsed; at 1000 nested levels parsing stops returning content.
 		/// </summary>
 		private int limitDepth;
 
@@ -63,7 +63,10 @@ namespace TinyXmlParser
 			{
 				XmlNode node = new XmlNode();
 				xmlString = DetectNodeAndGetAttributes(xmlString, ref node);
-				ChildNodes.Add(node);
+				limitDepth--;
+				// A comment or declaration gives no node.
+				if (node.Name.Length > 0)
+					ChildNodes.Add(node);
 			}
 		}
 
@@ -139,15 +142,15 @@ namespace TinyXmlParser
 
 					string strFindEndTag = "</" + nodeTempName + ">";
 					
-					// Finds the first matching close tag, so nested elements with the same name
-					// end the outer one early; a missing tag gives -1 and Substring throws.
+					// The first close tag after as many same-name open tags as close tags, so nested
+					// elements with the same name are skipped; a missing tag gives -1 and Substring throws.
 					int index4 = xmlString.IndexOf(strFindEndTag);
+					while (index4 > index2 && Regex.Matches(xmlString.Substring(index2, index4-index2), "<" + Regex.Escape(nodeTempName) + @"(\s[^>]*)?(?<!/)>").Count > Regex.Matches(xmlString.Substring(index2, index4-index2), Regex.Escape(strFindEndTag)).Count)
+						index4 = xmlString.IndexOf(strFindEndTag, index4 + 1);
 
 					string xmlInnerString = xmlString.Substring(index2+1, index4-index2-1);
 					
-					// Trim returns a new string that is discarded here, so InnerText keeps its
-					// whitespace.
-					xmlInnerString.Trim();
+					xmlInnerString = xmlInnerString.Trim();
 
 					node.InnerText = xmlInnerString;
 
@@ -157,7 +160,9 @@ namespace TinyXmlParser
 					{
 						XmlNode innerNode = new XmlNode();
 						xmlInnerString = DetectNodeAndGetAttributes(xmlInnerString, ref innerNode);
-						node.ChildNodes.Add(innerNode);
+						limitDepth--;
+						if (innerNode.Name.Length > 0)
+							node.ChildNodes.Add(innerNode);
 					}
 
 					return xmlString.Substring(index4 + strFindEndTag.Length, xmlString.Length - (index4 + strFindEndTag.Length));

@@ -31,14 +31,24 @@ public class FlurryAndroid
 
 	public static void logEvent(string eventName, Dictionary<string, string> parameters, bool isTimed)
 	{
-		List<string> pairs = new List<string>();
-		foreach (KeyValuePair<string, string> pair in parameters)
-			pairs.Add(pair.Key + "=" + pair.Value);
-		Debug.Log("Flurry: event " + eventName + (isTimed ? " (timed)" : "") + " {" + string.Join(", ", pairs) + "}");
+		Debug.Log("Flurry: event " + eventName + (isTimed ? " (timed)" : "") + Pairs(parameters));
 	}
 
 	public static void endTimedEvent(string eventName)
 	{
 		Debug.Log("Flurry: end timed event " + eventName);
+	}
+
+	public static void endTimedEvent(string eventName, Dictionary<string, string> parameters)
+	{
+		Debug.Log("Flurry: end timed event " + eventName + Pairs(parameters));
+	}
+
+	static string Pairs(Dictionary<string, string> parameters)
+	{
+		List<string> pairs = new List<string>();
+		foreach (KeyValuePair<string, string> pair in parameters)
+			pairs.Add(pair.Key + "=" + pair.Value);
+		return " {" + string.Join(", ", pairs) + "}";
 	}
 }

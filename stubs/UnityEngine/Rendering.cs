@@ -42,12 +42,15 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Material[] materials { get; set; } = new Material[1];
+		Material[] slots = new Material[1];
+
+		// A copy of the array, as in Unity: a change to it reaches the renderer only when it is set back.
+		public Material[] materials { get { return (Material[])slots.Clone(); } set { slots = value; } }
 
 		public Material material
 		{
-			get { return materials.Length > 0 ? materials[0] : null; }
-			set { if (materials.Length == 0) materials = new Material[1]; materials[0] = value; }
+			get { return slots.Length > 0 ? slots[0] : null; }
+			set { if (slots.Length == 0) slots = new Material[1]; slots[0] = value; }
 		}
 
 		public Material sharedMaterial { get { return material; } set { material = value; } }
