@@ -35,15 +35,13 @@ public class Bird : MonoBehaviour {
 		StopAllCoroutines();
 		animPlaying = false;
 		
-		// A zero scale means Start has not run yet, so those values are kept as they are.
+		// A zero scale means Start has not run yet, so the values are kept as they are.
 		if(initScale != Vector3.zero)
+		{
 			transform.position = initPos;
-		
-		if(initScale != Vector3.zero)
 			transform.localEulerAngles = initEulerAngles;
-		
-		if(initScale != Vector3.zero)
 			transform.localScale = initScale;
+		}
 		
 		animation.Play("idle");
 	}

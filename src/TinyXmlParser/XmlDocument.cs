@@ -142,11 +142,15 @@ namespace TinyXmlParser
 
 					string strFindEndTag = "</" + nodeTempName + ">";
 					
-					// The first close tag after as many same-name open tags as close tags, so nested
-					// elements with the same name are skipped; a missing tag gives -1 and Substring throws.
-					int index4 = xmlString.IndexOf(strFindEndTag);
-					while (index4 > index2 && Regex.Matches(xmlString.Substring(index2, index4-index2), "<" + Regex.Escape(nodeTempName) + @"(\s[^>]*)?(?<!/)>").Count > Regex.Matches(xmlString.Substring(index2, index4-index2), Regex.Escape(strFindEndTag)).Count)
-						index4 = xmlString.IndexOf(strFindEndTag, index4 + 1);
+					// The matching close tag: same-name elements nested in between open and close before
+					// it; a missing tag gives -1 and Substring throws.
+					int index4 = -1;
+					Match tag = Regex.Match(xmlString.Substring(index2), "<" + Regex.Escape(nodeTempName) + @"(\s[^>]*)?(?<!/)>|" + Regex.Escape(strFindEndTag));
+					for (int depth = 1; tag.Success && index4 < 0; tag = tag.NextMatch())
+					{
+						depth += tag.Value.StartsWith("</") ? -1 : 1;
+						if (depth == 0) index4 = index2 + tag.Index;
+					}
 
 					string xmlInnerString = xmlString.Substring(index2+1, index4-index2-1);
 					
