@@ -39,10 +39,7 @@ public class AppSettings : MonoBehaviour {
     {
         get
         {
-            string plateform = string.Empty;
-            plateform = "ANDROID";
-			
-            return plateform;
+            return "ANDROID";
         }
     }
 
@@ -50,10 +47,7 @@ public class AppSettings : MonoBehaviour {
 	public string UDID_old
 	{
 		get{
-            string deviceIdentifier = string.Empty;
-			deviceIdentifier = SystemInfo.deviceUniqueIdentifier;
-			
-            return deviceIdentifier;
+            return SystemInfo.deviceUniqueIdentifier;
 		}
 	}
     
@@ -61,10 +55,7 @@ public class AppSettings : MonoBehaviour {
     {
         get
         {
-            string deviceIdentifier = string.Empty;
-			deviceIdentifier = SystemInfo.deviceUniqueIdentifier;
-			
-            return deviceIdentifier;
+            return SystemInfo.deviceUniqueIdentifier;
         }
     }
 

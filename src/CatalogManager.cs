@@ -46,9 +46,7 @@ public class CatalogManager : MonoBehaviour
 	{
 		get
 		{
-			string folder = string.Empty;
-			
-			folder = Application.persistentDataPath;
+			string folder = Application.persistentDataPath;
 			
 			Debug.Log("Application.persistentDataPath: "+folder);
 			return folder;

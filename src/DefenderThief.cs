@@ -55,8 +55,7 @@ public class DefenderThief : MonoBehaviour {
 		float l = Mathf.Sqrt(radius*radius - (m.magnitude*m.magnitude/4.0f));
 		Vector3 u = (Vector3.Cross(Vector3.up, m.normalized) * coefCircleDirection);
 		Vector3 e = startPos + m/2 + u*l;
-		Vector3 position = e + (Vector3.Lerp(startPos, endPos, posRel) - e).normalized * radius;
-		return position;
+		return e + (Vector3.Lerp(startPos, endPos, posRel) - e).normalized * radius;
 	}
 	
 	

@@ -10,9 +10,9 @@ public class DisplayNumberOfTriangles : MonoBehaviour {
 			// activeSelf checks only the object's own flag, not its parents'; a filter with no mesh
 			// is skipped.
 			if(mf.gameObject.activeSelf && mf.sharedMesh) {
-				dStr += mf.name + " (sharedmesh=" + mf.sharedMesh.name + ") : tris = " + (int)(mf.sharedMesh.triangles.Length/3) + " vert = " + mf.sharedMesh.vertexCount + "\n";
+				dStr += mf.name + " (sharedmesh=" + mf.sharedMesh.name + ") : tris = " + mf.sharedMesh.triangles.Length/3 + " vert = " + mf.sharedMesh.vertexCount + "\n";
 				// Three indices per triangle.
-				nTriangles += (int)(mf.sharedMesh.triangles.Length/3);
+				nTriangles += mf.sharedMesh.triangles.Length/3;
 			}
 		}
 		Debug.Log("NTriangles: " + nTriangles + "\n" + dStr);

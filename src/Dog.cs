@@ -58,9 +58,8 @@ public class Dog : MonoBehaviour {
 		float step = 0.0f;
 		while(step < 1.0f) {
 			// Clamped, so the dog stops at 90% of the path and holds there until step reaches 1.
-			Vector3 pos1 = iTween.PointOnPath(path, Mathf.Min(step, 0.9f));
 			lookAtPos = ballPos;
-			transform.position = pos1;
+			transform.position = iTween.PointOnPath(path, Mathf.Min(step, 0.9f));
 			transform.LookAt(lookAtPos);
 			step += (Time.deltaTime * speed);
 			yield return null;

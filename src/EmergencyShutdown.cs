@@ -65,8 +65,7 @@ public class EmergencyShutdown : MonoBehaviour_CustomBase {
 	protected string GetCommonServerRequestParameters()
 	{
 		// Platform
-		string platformName = string.Empty;
-		platformName = "ANDROID";
+		string platformName = "ANDROID";
 		
 		if(string.IsNullOrEmpty(platformName))
 			platformName = "UNKNOWN";

@@ -37,7 +37,7 @@ public class GameParameters : MonoBehaviour
 			int oldValue = ballsInStock;
 			// Stored value never goes below 0, but listeners get the unclamped value and delta,
 			// e.g. 0 set to -1 reports -1 and delta -1.
-			PlayerPrefs.SetInt("BALLS_IN_STOCK", (int)Mathf.Clamp((float)value, 0.0f, Mathf.Infinity));
+			PlayerPrefs.SetInt("BALLS_IN_STOCK", (int)Mathf.Clamp(value, 0.0f, Mathf.Infinity));
 			if (onBallsInStockChanged != null)
 			{
 				onBallsInStockChanged.Invoke(value, value - oldValue);

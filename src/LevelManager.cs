@@ -209,15 +209,13 @@ public class LevelManager : MonoBehaviour
 	
 	public GameObject GetLevelPrefabFromResources(string levelName)
 	{
-		GameObject levelGO = (Instantiate(Resources.Load(dicoLevels[levelName].filePath)) as GameObject);
-		return levelGO;
+		return Instantiate(Resources.Load(dicoLevels[levelName].filePath)) as GameObject;
 	}
 	
 	public GameObject GetLevelPrefabFromResources(int levelID)
 	{
 		// Wraps the id, so ids beyond the list loop back to the first levels.
-		GameObject levelGO = (Instantiate(Resources.Load(levels[levelID%levels.Count].filePath)) as GameObject);
-		return levelGO;
+		return Instantiate(Resources.Load(levels[levelID%levels.Count].filePath)) as GameObject;
 	}
 	
 	public bool initialScreenIsDisplayed

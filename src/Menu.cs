@@ -225,7 +225,7 @@ public class Menu : MonoBehaviour
 	void Start () 
 	{	
 		// Keeps the screen awake while the game is running.
-		Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		InitDifficultyButtons();
 		
 		InitSoundButton();

@@ -72,8 +72,7 @@ public class PickUp : MonoBehaviour {
 	/// </summary>
 	private bool clignotantsAreActive {
 		get {
-			bool emit = true;
-			return clignotants[0].emit == emit;
+			return clignotants[0].emit;
 		}
 	}
 	

@@ -67,9 +67,7 @@ public class Pingouin : MonoBehaviour {
 		float h = Mathf.Sqrt(radius*radius - startToEnd.magnitude*startToEnd.magnitude / 4f);
 		Vector3 otherCircleCenter = Vector3.Cross(Vector3.up, startToEnd.normalized) * Mathf.Sign(startToEnd.x);
 		Vector3 circleCenter = startPos + startToEnd / 2f + otherCircleCenter * h;
-		Vector3 pos = circleCenter + (Vector3.Lerp(startPos, endPos, posRel) - circleCenter).normalized * radius;
-		
-		return pos;
+		return circleCenter + (Vector3.Lerp(startPos, endPos, posRel) - circleCenter).normalized * radius;
 	}
 	
 	private IEnumerator Eject(Vector3 ballVel) {

@@ -19,8 +19,7 @@ public class SetBasketSize : MonoBehaviour {
 	{
 		get
 		{
-			float sizeCoef = GetBasketSizeCoef();
-			return refRadius * sizeCoef;
+			return refRadius * GetBasketSizeCoef();
 		}
 	}
 

@@ -376,14 +376,11 @@ public class ShooterManager : MonoBehaviour
 		{		
 			SHOOT s = shoots[indexShoot];
 			
-			Vector3 pos;
-			
 			// The angle is in degrees and jittered by plus or minus half of angleAmpRand. The
 			// position lies on a circle of the given radius around the origin, with angle 0
 			// straight along -z. Each read re-rolls the random value.
 			float a = (s.angle + (UnityEngine.Random.value - 0.5f) * s.angleAmpRand) * Mathf.PI / 180;
-			pos = new Vector3(s.radius * Mathf.Sin(a), 0, -s.radius * Mathf.Cos(a));
-			return pos;
+			return new Vector3(s.radius * Mathf.Sin(a), 0, -s.radius * Mathf.Cos(a));
 		}
 	}
 	
@@ -400,7 +397,7 @@ public class ShooterManager : MonoBehaviour
 		AnimatedScore animatedScore = g.GetComponent<AnimatedScore>();
 		animatedScore.text = "+" + points.ToString() + " pts";
 
-		int multiplier = (int)Mathf.Pow(2f, (float)(PlayersManager.manager.currentDifficulty - 1)); //1,2,4
+		int multiplier = (int)Mathf.Pow(2f, PlayersManager.manager.currentDifficulty - 1); //1,2,4
 		if(multiplier > 1)
 		{
 			animatedScore.text += " x" + multiplier;
@@ -471,7 +468,7 @@ public class ShooterManager : MonoBehaviour
 		// coefficient, times 2 when the combo is above 3. The combo is read before it is
 		// incremented below. Example: 3 points at difficulty 3 with combo 5 gives 3*4*1*2 = 24.
 		// This formula must stay matched with the text built in InstantiateAnimatedScore.
-		int scoreIncrement = currShootPoints * (int)Mathf.Pow(2f, (float)(PlayersManager.manager.currentDifficulty - 1)) * specialCoefScore * (GameManager.manager.combo > 3 ? 2 : 1);
+		int scoreIncrement = currShootPoints * (int)Mathf.Pow(2f, PlayersManager.manager.currentDifficulty - 1) * specialCoefScore * (GameManager.manager.combo > 3 ? 2 : 1);
 		
 		//increase score
 		GameManager.manager.IncreaseScore(scoreIncrement);
@@ -741,8 +738,7 @@ public class ShooterManager : MonoBehaviour
 	
 	public Vector3 GetSpeedVectorToHitTargetInTime(Vector3 ballPos, Vector3 targetPos, float mass, float time)
 	{
-		Vector3 initSpeed = ComputeV0(ballPos, targetPos, Vector3.zero, time, mass);		
-		return initSpeed;		
+		return ComputeV0(ballPos, targetPos, Vector3.zero, time, mass);
 	}
 
 	public Vector3 GetSpeedVectorToHitBasket(Vector3 ballPos, float mass, float time = -1)
@@ -763,8 +759,7 @@ public class ShooterManager : MonoBehaviour
 			tTarget = time;
 		}
 
-		Vector3 initSpeed = ComputeV0(ballPos, basketTarget.position, Vector3.zero, tTarget, mass);		
-		return initSpeed;
+		return ComputeV0(ballPos, basketTarget.position, Vector3.zero, tTarget, mass);
 	}
 
 	
@@ -807,8 +802,7 @@ public class ShooterManager : MonoBehaviour
 		VxyzPrime.x = Vxyz.x * Mathf.Cos(gamma) + Vxyz.z * Mathf.Sin(gamma);
 		VxyzPrime.z = -Vxyz.x * Mathf.Sin(gamma) + Vxyz.z * Mathf.Cos(gamma);
 		
-		Vxyz = VxyzPrime;
-		return Vxyz;
+		return VxyzPrime;
 	}
 	
 	/// <summary>
@@ -1279,11 +1273,9 @@ public class ShooterManager : MonoBehaviour
 	/// </summary>
 	Vector3 ComputeV0(Vector3 startPos, Vector3 endPos, Vector3 windForce, float T, float mass)
 	{
-		Vector3 v0; 
 		Vector3 a = windForce + Physics.gravity;
 		// Half of the acceleration term.
-		v0 = (endPos - startPos - (1f / 2f) * a * T * T / mass) / T;
-		return v0;
+		return (endPos - startPos - (1f / 2f) * a * T * T / mass) / T;
 	}
 	
 	public enum STEP

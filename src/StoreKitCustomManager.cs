@@ -46,18 +46,16 @@ public class StoreKitCustomManager : MonoBehaviour {
 
     public PRODUCT GetProdFromCode(string prodCode)
     {
-		PRODUCT uneProd = products.Find(delegate(PRODUCT p){
+		return products.Find(delegate(PRODUCT p){
             return p.code.Equals(prodCode);
         });
-		return uneProd;
     }
 
     public PRODUCT GetProdFromStoreCode(string prodStoreCode)
     {
-		PRODUCT uneProd = products.Find(delegate(PRODUCT p){
+		return products.Find(delegate(PRODUCT p){
             return p.storeCode.Equals(prodStoreCode);
         });
-		return uneProd;
     }
 
 	

@@ -75,8 +75,7 @@ public class UrbanAirship : MonoBehaviour {
 	
 	
 	IEnumerator SendTokenToDALTELIXServer(string deviceToken){
-		string paramString;
-		paramString = string.Format(
+		string paramString = string.Format(
 				formatStringParametersPushToken,
 				AppSettings.manager.plateformName,
 				AppSettings.manager.appName,
