@@ -21,8 +21,8 @@ public class AttachBasketToFloatingMoonBasket : MonoBehaviour {
 			{
 				renderer.enabled = false;	
 			}
-			SkinnedMeshRenderer[] renderers2 = basket.GetComponentsInChildren<SkinnedMeshRenderer>();
-			foreach(SkinnedMeshRenderer renderer in renderers2)
+			SkinnedMeshRenderer[] skinnedRenderers = basket.GetComponentsInChildren<SkinnedMeshRenderer>();
+			foreach(SkinnedMeshRenderer renderer in skinnedRenderers)
 			{
 				renderer.enabled = false;	
 			}
@@ -38,8 +38,8 @@ public class AttachBasketToFloatingMoonBasket : MonoBehaviour {
 		{
 			renderer.enabled = true;	
 		}
-		SkinnedMeshRenderer[] renderers2 = basket.GetComponentsInChildren<SkinnedMeshRenderer>();
-		foreach(SkinnedMeshRenderer renderer in renderers2)
+		SkinnedMeshRenderer[] skinnedRenderers = basket.GetComponentsInChildren<SkinnedMeshRenderer>();
+		foreach(SkinnedMeshRenderer renderer in skinnedRenderers)
 		{
 			renderer.enabled = true;	
 		}

@@ -85,11 +85,11 @@ public class Bird : MonoBehaviour {
 			
 			// Position is capped at 0.9 of the path while the look target runs slightly ahead, so
 			// the bird faces the shooter at the end.
-			Vector3 lookPos = iTween.PointOnPath(path,Mathf.Min(step,0.9f));
+			Vector3 pos = iTween.PointOnPath(path,Mathf.Min(step,0.9f));
 			
 			lookAtPos = iTween.PointOnPath(path,Mathf.Min(step+Time.deltaTime*speed,1f));
 			
-			transform.position = lookPos;
+			transform.position = pos;
 			transform.LookAt(lookAtPos);
 			transform.localScale = Vector3.Lerp(initScale,initScale*0.8f,step);
 			

@@ -138,12 +138,12 @@ public class Defender : MonoBehaviour {
         if(thief && thief.animStarted)
             return;
         
-        Vector3 playerPos = new Vector3(basketTransfRef.position.x,0f,basketTransfRef.position.z);
+        Vector3 basketGroundPos = new Vector3(basketTransfRef.position.x,0f,basketTransfRef.position.z);
         
         // Sits distanceFromBasket from the basket toward the shooter on the ground plane, then
         // turns angleOffset degrees around it.
-        transform.position = playerPos + (ShooterManager.manager.transform.position - playerPos).normalized * distanceFromBasket;
-        transform.RotateAround(playerPos,Vector3.up,angleOffset);
+        transform.position = basketGroundPos + (ShooterManager.manager.transform.position - basketGroundPos).normalized * distanceFromBasket;
+        transform.RotateAround(basketGroundPos,Vector3.up,angleOffset);
         
         transform.LookAt(ShooterManager.manager.transform);
         

@@ -17,7 +17,7 @@ public class FriendStanding : MonoBehaviour {
 	}
 	
 	private IEnumerator Animate() {
-		// The obstacle is a trigger only while the assist plays; line 562 restores it.
+		// The obstacle is a trigger only while the assist plays; the end of Animate restores it.
 		obstacle.isTrigger = true;
 		animPlaying = true;
 		animation.CrossFade("assist");

@@ -118,11 +118,11 @@ public class LevelManager : MonoBehaviour
 		currLevelIndex++;
 		// The old value is kept so that unlock achievements fire only when the reached level
 		// really goes up.
-		int temp = reachedLevel;
+		int oldReachedLevel = reachedLevel;
 		// Wraps the index, so with 5 levels an index of 6 counts as level 1 and never lowers the
 		// stored maximum.
 		reachedLevel = Mathf.Max(reachedLevel, currLevelIndex%levels.Count);
-		if(temp < reachedLevel)
+		if(oldReachedLevel < reachedLevel)
 		{
 			if(reachedLevel == 1)
 				AchievementManager.manager.SetBooleanAchievementProgress("GAMEPLAY_LEVEL_STREET_UNLOCKED", true, true); 

@@ -26,9 +26,9 @@ public class MenuInGame : MonoBehaviour
 	
 	private void MarketButtonHasBeenHit()
 	{
-		GameObject obj = Instantiate(marketPopupGOPrefab) as GameObject;
+		GameObject marketPopupGO = Instantiate(marketPopupGOPrefab) as GameObject;
 		// Puts the popup half a unit in front of this menu so it draws on top.
-		obj.transform.position = new Vector3(0, 0, transform.position.z-0.5f);
+		marketPopupGO.transform.position = new Vector3(0, 0, transform.position.z-0.5f);
 	}
 	
 	

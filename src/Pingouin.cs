@@ -65,8 +65,8 @@ public class Pingouin : MonoBehaviour {
 		// Distance from the chord midpoint to the circle centre. With the 20-unit chord and radius
 		// 12.5 used here, h = sqrt(156.25 - 100) = 7.5.
 		float h = Mathf.Sqrt(radius*radius - startToEnd.magnitude*startToEnd.magnitude / 4f);
-		Vector3 otherCircleCenter = Vector3.Cross(Vector3.up, startToEnd.normalized) * Mathf.Sign(startToEnd.x);
-		Vector3 circleCenter = startPos + startToEnd / 2f + otherCircleCenter * h;
+		Vector3 toCircleCenter = Vector3.Cross(Vector3.up, startToEnd.normalized) * Mathf.Sign(startToEnd.x);
+		Vector3 circleCenter = startPos + startToEnd / 2f + toCircleCenter * h;
 		return circleCenter + (Vector3.Lerp(startPos, endPos, posRel) - circleCenter).normalized * radius;
 	}
 	
