@@ -63,9 +63,9 @@ public class CharacterManager : MonoBehaviour {
 	    get{
 	        bool result = true;
 	        
-	        // Checks types 0 to 7, all playable types except none; an unsaved key reads as 0 and
-	        // counts as not scored.
-	        for(int i = 0; i <= 7; ++i) {
+	        // Checks every playable type, all but none; an unsaved key reads as 0 and counts as
+	        // not scored.
+	        for(int i = 0; i < (int)TYPE.none; ++i) {
 	            if(PlayerPrefs.GetInt("SHOOTER_HAS_SCORED"+ ((TYPE)i).ToString()) == 0) {
 	                result = false;
 	                break;

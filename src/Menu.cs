@@ -293,19 +293,19 @@ public class Menu : MonoBehaviour
 	// Appelé quand clic sur Easy dans le menu de difficulté
 	private void EasyButtonHasBeenHit()
 	{
-		PlayersManager.manager.currentDifficulty = 1;
+		PlayersManager.manager.currentDifficulty = (int)PlayersManager.GAMEDIFFICULTY.easy;
 	}
 	
 	// Appelé quand clic sur Medium dans le menu de difficulté
 	private void MediumButtonHasBeenHit()
 	{
-		PlayersManager.manager.currentDifficulty = 2;
+		PlayersManager.manager.currentDifficulty = (int)PlayersManager.GAMEDIFFICULTY.medium;
 	}
 	
 	// Appelé quand clic sur Hard dans le menu de difficulté
 	private void HardButtonHasBeenHit()
 	{
-		PlayersManager.manager.currentDifficulty = 3;
+		PlayersManager.manager.currentDifficulty = (int)PlayersManager.GAMEDIFFICULTY.hard;
 	}
 	
 	// Appelé quand la personne clique sur mission dans le menu principal

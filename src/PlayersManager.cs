@@ -24,17 +24,17 @@ public string currentDifficultyString{
 		string ret = string.Empty;
 		
 		// 0, or any value outside 1 to 3, gives an empty label.
-		switch(PlayerPrefs.GetInt("DIFFICULTY")){
-			case 0 :
+		switch((GAMEDIFFICULTY)PlayerPrefs.GetInt("DIFFICULTY")){
+			case GAMEDIFFICULTY.none :
 				ret = string.Empty;
 				break;
-			case 1 :
+			case GAMEDIFFICULTY.easy :
 				ret = LANG.manager.TEXT("EASY");
 				break;
-			case 2 :
+			case GAMEDIFFICULTY.medium :
 				ret = LANG.manager.TEXT("MEDIUM");
 				break;
-			case 3 :
+			case GAMEDIFFICULTY.hard :
 				ret = LANG.manager.TEXT("HARD");
 				break;
 		}
@@ -178,8 +178,8 @@ public int highscoreAllDifficulties{
 		int highscore = 0;
 			
 		foreach(string player in players){
-			// 1 to 3 cover easy, medium and hard; none is skipped.
-			for(int i = 1; i <= 3; i++)
+			// Easy, medium and hard; none is skipped.
+			for(int i = (int)GAMEDIFFICULTY.easy; i <= (int)GAMEDIFFICULTY.hard; i++)
 				highscore = Mathf.Max(highscore, PlayerPrefs.GetInt("BESTSCORE_" + player + "_" + (GAMEDIFFICULTY)i));	
 		}
 		
@@ -205,7 +205,7 @@ public int sumAllScores{
 		int sum = 0;
 			
 		foreach(string player in players){
-			for(int i = 1; i <= 3; i++)
+			for(int i = (int)GAMEDIFFICULTY.easy; i <= (int)GAMEDIFFICULTY.hard; i++)
 				sum += PlayerPrefs.GetInt("BESTSCORE_" + player + "_" + (GAMEDIFFICULTY)i);	
 		}
 		
@@ -303,7 +303,7 @@ public string[] players{
 			PlayerPrefs.SetString("CURRENTPLAYER", string.Empty);
 		
 		if(!PlayerPrefs.HasKey("DIFFICULTY"))
-			PlayerPrefs.SetInt("DIFFICULTY", 1);
+			PlayerPrefs.SetInt("DIFFICULTY", (int)GAMEDIFFICULTY.easy);
 	}
 
 	public void InitializeMenuPlayersList(){
