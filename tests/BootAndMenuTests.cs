@@ -1,4 +1,4 @@
-// Job tests 1-10 of jobs.md: boot, the menu scene, the online parts it rests on, and the start of a game.
+// Boot, the menu scene, the online parts it rests on, and the start of a game.
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -18,7 +18,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job01_BootThePersistentServices()
+	public void BootThePersistentServices()
 	{
 		World.Start();
 		World.ToMenu();
@@ -37,7 +37,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job02_EmergencyShutdown()
+	public void EmergencyShutdown()
 	{
 		Application.openedURLs.Clear();
 		World.Start();
@@ -50,7 +50,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job03_MainMenu()
+	public void MainMenu()
 	{
 		World.Start();
 		World.ToMenu();
@@ -74,7 +74,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job04_CreateAPlayer()
+	public void CreateAPlayer()
 	{
 		World.Start();
 		World.ToMenu();
@@ -91,7 +91,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job05_PickPlayerDifficultyLevelAndStart()
+	public void PickPlayerDifficultyLevelAndStart()
 	{
 		World.Start();
 		PlayerPrefs.SetString("PLAYERS", ";Ann;Bob");
@@ -112,7 +112,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job06_Scores()
+	public void Scores()
 	{
 		World.Start();
 		World.ToGame(0, 2, "Ann");
@@ -130,7 +130,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job07_AchievementsAndMissions()
+	public void AchievementsAndMissions()
 	{
 		World.Start();
 		PlayerPrefs.SetInt("ACHIEVEMENT_MANAGER_START_DATE", 0);
@@ -153,7 +153,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job08_MoreGamesCatalog()
+	public void MoreGamesCatalog()
 	{
 		string url;
 		HttpListener listener = World.Server(out url);
@@ -175,7 +175,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job09_RemoteGameParameters()
+	public void RemoteGameParameters()
 	{
 		string url;
 		HttpListener listener = World.Server(out url);
@@ -192,7 +192,7 @@ public class BootAndMenuTests
 	}
 
 	[Fact]
-	public void Job10_StartOrReplayAGame()
+	public void StartOrReplayAGame()
 	{
 		World.Start();
 		PlayerPrefs.SetInt("BALLS_IN_STOCK", 1);

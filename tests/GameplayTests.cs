@@ -1,4 +1,4 @@
-// One test per game-scene job (jobs 11-20 of jobs.md), played through the start's scenes with swipes and taps.
+// One test per game-scene job, played through the start's scenes with swipes and taps.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -26,7 +26,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job11_ThrowBySwipingAndScoreABasket()
+	public void ThrowBySwipingAndScoreABasket()
 	{
 		World.Start();
 		World.ToGame(0, 2);
@@ -46,7 +46,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job12_MissTimeoutAndGameOver()
+	public void MissTimeoutAndGameOver()
 	{
 		World.Start();
 		World.ToGame(0, 1);
@@ -69,7 +69,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job13_NextLevel()
+	public void NextLevel()
 	{
 		World.Start();
 		World.ToGame(0, 1);
@@ -97,7 +97,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job14_ShooterDefendersAndThief()
+	public void ShooterDefendersAndThief()
 	{
 		World.Start();
 		World.ToGame(2, 1);
@@ -127,7 +127,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job15_LevelPropsAndAssists()
+	public void LevelPropsAndAssists()
 	{
 		World.Start();
 		World.ToGame(2, 1);
@@ -153,7 +153,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job16_WindAndBasketSize()
+	public void WindAndBasketSize()
 	{
 		World.Start();
 		World.ToGame(5, 1); // the beach on the second lap: wind when it is on
@@ -174,7 +174,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job17_Camera()
+	public void CameraFollowsAndCruises()
 	{
 		World.Start();
 		World.ToGame(0, 1);
@@ -203,7 +203,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job18_InGameHelpAndSwipeHint()
+	public void InGameHelpAndSwipeHint()
 	{
 		World.Start();
 		World.ToGame(0, 1);
@@ -240,7 +240,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job19_PauseMenu()
+	public void PauseMenu()
 	{
 		World.Start();
 		World.ToGame(0, 1);
@@ -282,7 +282,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job20_Sounds()
+	public void Sounds()
 	{
 		World.Start();
 		AudioSource.played.Clear();

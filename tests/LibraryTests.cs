@@ -1,4 +1,4 @@
-// Job 27: the MD5 signing and the tiny XML parser, on the documents the game reads (the servers stand-in's replies).
+// The MD5 signing and the tiny XML parser, on the documents the game reads (the servers stand-in's replies).
 using System;
 using System.IO;
 using TinyXmlParser;
@@ -24,7 +24,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void Job27_LibraryParts()
+	public void LibraryParts()
 	{
 		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", Md5(""));
 		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Md5("abc"));

@@ -1,4 +1,4 @@
-// Rule tests under jobs 1-10: player names, scores, REACHEDLEVEL, the environment panel, achievements, the catalog
+// The rules the boot and menu jobs rest on: player names, scores, REACHEDLEVEL, the environment panel, achievements, the catalog
 // cache, remote game parameters and the ball top-up.
 using System.IO;
 using System.Net;

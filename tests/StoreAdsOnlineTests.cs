@@ -1,4 +1,4 @@
-// Jobs 21-26: purchases, ads, in-game ad panels, online scores, social and push, analytics; and the rules they rest on.
+// Purchases, ads, in-game ad panels, online scores, social and push, analytics; and the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -58,7 +58,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job21_BuyBallsOrUnlockLevels()
+	public void BuyBallsOrUnlockLevels()
 	{
 		HttpListener listener = World.Server(out string url);
 		using (Printed log = new Printed())
@@ -175,7 +175,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job22_BannerAndInterstitialAds()
+	public void BannerAndInterstitialAds()
 	{
 		using (Printed log = new Printed())
 		{
@@ -226,7 +226,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job23_InGameAdPanels()
+	public void InGameAdPanels()
 	{
 		HttpListener listener = World.Server(out string url);
 		try
@@ -263,7 +263,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job24_GarlezoOnlineScores()
+	public void GarlezoOnlineScores()
 	{
 		HttpListener listener = World.Server(out string url);
 		using (Printed log = new Printed())
@@ -314,7 +314,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job24_GarlezoOffline_LateScoreSentAtTheNextStart()
+	public void GarlezoOffline_LateScoreSentAtTheNextStart()
 	{
 		string dir = World.Start();
 		GameOver();
@@ -340,7 +340,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job25_SocialAndPush()
+	public void SocialAndPush()
 	{
 		HttpListener listener = World.Server(out string url);
 		using (Printed log = new Printed())
@@ -366,7 +366,7 @@ public class StoreAdsOnlineTests
 	}
 
 	[Fact]
-	public void Job26_Analytics()
+	public void Analytics()
 	{
 		using (Printed log = new Printed())
 		{
